@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Trigger zone that starts the arrested-oldman rescue the first time the player's body enters it.
+/// </summary>
+public class CheckPointHelpOldmanArrested : MonoBehaviourSample , IObjectLoadPointSave
+{
+    [SerializeField]
+    private OldmanArrestedByEnemy oldmanArrestedByEnemy;
+    private BoxCollider2D boxCollider;
+    protected override void Awake()
+    {
+        base.Awake();
+        boxCollider = GetComponent<BoxCollider2D>();
+    }
+    public void ResetObject()
+    {
+        boxCollider.enabled = true;
+    }
+    protected override void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (GameManager.gameStatus == GameManager.GameStatus.Playing)
+        {
+            if (Singleton<PlayerManager>.instance.playerState != PlayerManager.PlayerState.Died)
+            {
+                // Only the character body counts, so silk touching the zone does not start the
+                // rescue.
+                if (PlayerManager.CheckBodyPartPlayerCollision(collision.gameObject) == PlayerManager.BodyParts.Character)
+                {
+                    oldmanArrestedByEnemy.PlayerStartHelpOldman();
+                    // Disabled so the rescue starts only once until ResetObject re-enables it.
+                    boxCollider.enabled = false;
+                }
+            }
+        }
+    }
+}

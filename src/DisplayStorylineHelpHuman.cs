@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class DisplayStorylineHelpHuman : DisplayStoryline, IPointerClickHandler {
+    /// <summary>
+    /// Any click on the panel closes it and resumes play.
+    /// </summary>
+    public void OnPointerClick(PointerEventData eventData) {
+        HideDisplayStoryLine();
+    }
+}
