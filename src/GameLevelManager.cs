@@ -45,7 +45,7 @@ public class GameLevelManager : Singleton<GameLevelManager>
         List<CheckPointSaveLoadData> listCheckPointTMP = new List< CheckPointSaveLoadData>();
         foreach (CheckPointSaveLoadData item in GetComponentsInChildren<CheckPointSaveLoadData>())
         {
-            if (item.attributeChecPoint == CheckPointSaveLoadData.AttributeChecPoint.BeginGame)
+            if (item.attributeChecPoint == CheckPointSaveLoadData.AttributeChecPoint.Start)
             {
                 listCheckPoint.Add(item);
             }
