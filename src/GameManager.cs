@@ -64,12 +64,11 @@ public class GameManager : SingletonNotDeleted<GameManager>
 
 
     /// <summary>
-    /// levelUnlock is 1-based. The check is strict, so the last entry of listLevelProperty can
-    /// never be unlocked here.
+    /// levelUnlock is 1-based; a level past the end of listLevelProperty is ignored.
     /// </summary>
     public void UnlockNewLevelProperty(int levelUnlock)
     {
-        if (levelUnlock < listLevelProperty.Count)
+        if (levelUnlock <= listLevelProperty.Count)
         {
             if (listLevelProperty[levelUnlock-1].GetLock())
             {

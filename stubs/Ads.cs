@@ -1,7 +1,7 @@
 // Stand-in for the GoogleMobileAds plugin (GoogleMobileAds.Api). No network and no ads: LoadAd marks
 // an ad loaded and raises OnAdLoaded, a banner records whether it is shown, an interstitial records
 // that it was shown and is then closed by the user, and a rewarded video closes with no reward.
-// OnAdRewarded is raised only by a test's own call to RewardBasedVideoAd.GrantRewardForTest.
+// OnAdRewarded is raised only by a test's own call to RewardBasedVideoAd.RewardForTest.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -49,6 +49,7 @@ namespace GoogleMobileAds.Api
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
         public void Destroy() => loaded = false;
+        internal static void ResetRun() => ShownCount = 0;
     }
 
     public class NativeExpressAdView { }
@@ -56,7 +57,7 @@ namespace GoogleMobileAds.Api
     public class RewardBasedVideoAd
     {
         public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
-        bool loaded, rewardNext;
+        bool loaded;
         public event EventHandler<EventArgs> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
         /// <summary>Stand-in's record: how many videos were shown.</summary>
@@ -64,19 +65,17 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId) => loaded = true;
         public bool IsLoaded() => loaded;
-        /// <summary>The video plays and is closed; it rewards only when a test said the user will watch it to the end.</summary>
+        /// <summary>The video plays and the user closes it: no reward.</summary>
         public void Show()
         {
             if (!loaded) return;
             loaded = false;
             ShownCount++;
-            if (rewardNext) OnAdRewarded?.Invoke(this, EventArgs.Empty);
-            rewardNext = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Test's own call: the user watches the next video to its end.</summary>
-        public void WatchNextToEndForTest() => rewardNext = true;
+        /// <summary>Test's own call: the ad network reports that the user earned the reward.</summary>
+        public void RewardForTest() => OnAdRewarded?.Invoke(this, EventArgs.Empty);
 
         internal static void ResetRun() => Instance = new RewardBasedVideoAd();
     }

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test is one run of the game in a fresh save folder, with the example's project settings
+/// and scenes; it fails if a script threw inside a message.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(folder);
+        Host.persistentDataPath = folder + Path.DirectorySeparatorChar;
+        Host.Reset();
+        UnityEngine.Random.InitState(1);
+        Scenes.ProjectSettings();
+    }
+
+    public void Dispose()
+    {
+        Exception[] thrown = Host.exceptions.ToArray();
+        Host.Reset();
+        Directory.Delete(folder, true);
+        Assert.Empty(thrown);
+    }
+
+    protected static GameObject Find(string name)
+        => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
+    protected static T Get<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
+
+    protected static string TextOf(string panel, string child)
+        => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == child && t.transform.parent.name == panel).text;
+
+    protected static PlayerManager Players => PlayerManager.instance;
+    protected static Transform Hero => PlayerManager.instance.tfPlayer;
+}
