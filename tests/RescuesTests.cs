@@ -123,4 +123,71 @@ public class RescuesTests : GameTest
         Assert.Equal(2, GameLevelManager.instance.lifePlayerCurrent);
         Assert.True(rescue.script.GetComponent<Animator>().GetBool("isDie"));
     }
+
+    static bool Open(string panel) => Find(panel).GetComponent<CanvasGroup>().alpha == 1;
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void FinishCountsOnlyAfterTheRescue(bool rescued)
+    {
+        Rescue rescue = Load(() => Human(hits: 1));
+        int gold = GameManager.instance.GetGold();
+        Begin(rescue);
+        if (rescued)
+        {
+            Shoot();
+            Close(rescue.success);
+        }
+        Touch.Hold(500, 320);
+        Assert.Equal(GameManager.GameStatus.Result, Status);
+        Assert.Equal(rescued, Open("GameFinish"));
+        Assert.Equal(!rescued, Open("GameOver"));
+        Assert.Equal(gold + 1 + (rescued ? 15 + 5 : 0), GameManager.instance.GetGold()); // the coin on the road, the rescue, one star
+        Assert.Equal(rescued ? 1 : 0, GameManager.instance.GetStarLevelProperty(1));
+    }
+
+    [Fact]
+    public void SilkBeforeTheZoneNeitherStartsNorCounts()
+    {
+        Rescue rescue = Load(() => Human(hits: 1));
+        Shoot();
+        Assert.True(rescue.zone.enabled);
+        Assert.True(rescue.target.activeSelf);
+        Assert.Equal(GameManager.GameStatus.Playing, Status);
+        Begin(rescue);
+        Shoot();
+        Assert.False(rescue.target.activeSelf);
+        Assert.True(Shown(rescue.success));
+    }
+
+    [Fact]
+    public void ContinueAfterTheTimeOutRestartsTheRescue()
+    {
+        Rescue rescue = Load(() => Oldman(stones: 2, time: 2));
+        GameObject stone = rescue.target;
+        Begin(rescue);
+        Shoot();
+        Host.RunUntil(() => Status != GameManager.GameStatus.Playing, 200);
+        Assert.True(Open("GameLose"));
+        Assert.False(stone.activeSelf);
+
+        Find("GameLose").SendMessage("EventButtonPlay");
+        Host.RunUntil(() => Status == GameManager.GameStatus.Playing, 200);
+        Host.Frames(5);
+        Assert.True(stone.activeSelf);
+        Assert.Equal(TargetX - 1, stone.transform.position.x, 3);
+        Assert.Equal(1.5f, stone.transform.position.y, 3);
+        Assert.True(rescue.zone.enabled);
+        Assert.Equal(0f, Hero.position.x, 1);
+        Assert.False(rescue.script.GetComponent<Animator>().GetBool("isDie"));
+
+        Begin(rescue);
+        Shoot();
+        Assert.True(rescue.script.gameObject.activeSelf);
+        Shoot();
+        Assert.False(rescue.script.gameObject.activeSelf);
+        Assert.True(Shown(rescue.success));
+        Assert.Equal(2, GameLevelManager.instance.lifePlayerCurrent);
+    }
 }
