@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Breakable box holding the wounded girl; one silk hit while her rescue is running breaks it.
 /// </summary>
-public class BoxHelpGirlWounded : MonoBehaviourSample, IObjectDamage
+public class BoxHelpGirlWounded : MonoBehaviourSample, IObjectDamage, IObjectLoadPointSave
 {
     [SerializeField] private GirlWoundedHelpMe girlWoundedHelpMe;
     public void ObjectDamage(GameObject objDamage, float damage, Vector2 directionAttack, float forceAction)
@@ -19,5 +19,8 @@ public class BoxHelpGirlWounded : MonoBehaviourSample, IObjectDamage
         }
     }
 
-
+    public void ResetObject()
+    {
+        GetComponent<Collider2D>().enabled = true;
+    }
 }

@@ -113,6 +113,7 @@ public class OldmanPressedStone : MonoBehaviourSample, IObjectLoadPointSave
     /// </summary>
     public void ResetObject()
     {
+        gameObject.SetActive(true);
         oldmanState = OldmanState.Null;
         animator.SetBool("isDie", false);
         numberStoneCurrent = numberStone;

@@ -190,4 +190,29 @@ public class RescuesTests : GameTest
         Assert.True(Shown(rescue.success));
         Assert.Equal(2, GameLevelManager.instance.lifePlayerCurrent);
     }
+
+    /// <summary>A death after the rescue, then Continue at the same checkpoint: the rescue is to be done again.</summary>
+    [Theory]
+    [InlineData("Oldman")]
+    [InlineData("Girl")]
+    public void ContinueAfterAFreedRescueSetsItUpAgain(string kind)
+    {
+        Rescue rescue = Load(() => kind == "Girl" ? Girl() : Oldman(stones: 1));
+        Begin(rescue);
+        Shoot();
+        Host.RunUntil(() => Shown(rescue.success), 200);
+        Close(rescue.success);
+        Players.playerProperty.LossHp(1000);
+        Find("GameLose").SendMessage("EventButtonPlay");
+        Host.RunUntil(() => Status == GameManager.GameStatus.Playing, 200);
+        Host.Frames(60);
+        Assert.True(rescue.script.gameObject.activeSelf);
+        Assert.True(rescue.target.activeSelf);
+
+        Begin(rescue);
+        Shoot();
+        Host.RunUntil(() => Shown(rescue.success), 200);
+        Assert.False(rescue.script.gameObject.activeSelf);
+        Assert.Equal(2, GameLevelManager.instance.lifePlayerCurrent);
+    }
 }
