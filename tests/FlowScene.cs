@@ -1,0 +1,61 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>An object that a checkpoint resets (stands for a trap or a rescue); counts its resets.</summary>
+public class ResetProbe : MonoBehaviour, IObjectLoadPointSave
+{
+    public int resets;
+    public void ResetObject() => resets++;
+}
+
+/// <summary>What the Flow tests add to the example's scenes, wired as the editor would.</summary>
+public static class FlowScene
+{
+    static readonly Action buildLevel1 = (Action)Delegate.CreateDelegate(typeof(Action),
+        typeof(Scenes).GetMethod("BuildLevel1", BindingFlags.NonPublic | BindingFlags.Static));
+
+    /// <summary>"Level 2" in the build (index 2), laid out like Level 1, and in the level list.</summary>
+    public static void AddLevel2()
+    {
+        Host.RegisterScene("Level 2", 2, buildLevel1);
+        GameManager.instance.AddLevelPropertyAtStartGame(2, new LevelProperty("Level 2", "", null));
+    }
+
+    /// <summary>Level 1 with more Save checkpoints out of order (one left of Start) and probes.</summary>
+    public static void Level1WithCheckPoints()
+    {
+        Host.RegisterScene("Level 1", 1, () =>
+        {
+            buildLevel1();
+            Transform level = GameObject.FindObjectsOfType<GameLevelManager>()[0].transform;
+            foreach (float x in new[] { 20f, 8f, -3f })
+            {
+                GameObject point = Scenes.Make("Save " + x, level, x, 1);
+                Scenes.Box(point, 1, 4, true);
+                Scenes.Add<CheckPointSaveLoadData>(point).attributeChecPoint = CheckPointSaveLoadData.AttributeChecPoint.Save;
+            }
+            foreach (float x in new[] { -5f, 9f, 14f })
+            {
+                Scenes.Add<ResetProbe>(Scenes.Make("Probe " + x, null, x, 3));
+            }
+        });
+    }
+
+    public static float Alpha(string name) => Find(name).GetComponent<CanvasGroup>().alpha;
+
+    public static GameObject Find(string name) => Array.Find(GameObject.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
+
+    /// <summary>Holds and drags (dx) until the hero passes x.</summary>
+    public static bool WalkTo(float x)
+    {
+        ControlPlayer control = DisplayGameLevelManager.instance.controlPlayer;
+        float dx = x > PlayerManager.instance.tfPlayer.position.x ? 500 : -500;
+        control.OnPointerDown(new UnityEngine.EventSystems.PointerEventData { position = Vector2.zero });
+        control.OnDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(dx, 0) });
+        bool reached = Host.RunUntil(() => (PlayerManager.instance.tfPlayer.position.x - x) * Math.Sign(dx) > 0 || GameManager.gameStatus != GameManager.GameStatus.Playing, 2000);
+        control.OnPointerUp(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(dx, 0) });
+        Host.Frames(3);
+        return reached;
+    }
+}
