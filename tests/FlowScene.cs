@@ -46,6 +46,13 @@ public static class FlowScene
 
     public static GameObject Find(string name) => Array.Find(GameObject.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
 
+    public static bool NextShown(string panel)
+    {
+        foreach (Transform child in Find(panel).transform)
+            if (child.name == "ButtonNext") return child.gameObject.activeSelf;
+        return false;
+    }
+
     /// <summary>Holds and drags (dx) until the hero passes x.</summary>
     public static bool WalkTo(float x)
     {

@@ -62,6 +62,7 @@ public class FlowTests : GameTest
         WaitLevelLoaded("Level 1");
         Assert.Equal(new Vector3(0, 1, 0), Hero.position);
         Assert.Equal("LEVEL 1", TextOf("DisplayPlayLevelGame", "Level"));
+        Assert.True(Find("DisplayPlayLevelGame").GetComponent<Animator>().GetBool("isEffect"));
         Assert.Equal(1, Alpha("DisplayLoadGame"));
         Assert.Equal(0, Alpha("DisplayPropertyPlayer"));
         Assert.Equal(0, Alpha("ControlPlayer"));
@@ -140,5 +141,107 @@ public class FlowTests : GameTest
         Assert.Equal(0, Alpha("DisplayLoadGame"));
         Assert.Equal(100f, Players.playerProperty.Get<float>("hpCurrent"));
         Assert.Equal(new[] { 0, 0, 1 }, System.Array.ConvertAll(probes, p => p.resets));
+    }
+
+    [Fact]
+    public void LevelFinish()
+    {
+        Program.StartGame();
+        Level.AddPoint(250);
+        Assert.True(WalkTo(31));
+        Assert.Equal(GameManager.GameStatus.Result, GameManager.gameStatus);
+        Assert.Equal(10 + 1 + 20, Game.GetGold());
+        Assert.Equal((3, 250), (Game.GetStarLevelProperty(1), Game.GetLevelProperty(1).GetPoint()));
+        Assert.True(File.Exists(Path.Combine(folder, "DataGame.txt")));
+        Assert.Equal((1f, 1f), (Alpha("GameFinish"), Alpha("DisplayGameResult")));
+        Assert.Equal("31", TextOf("GameFinish", "Coin"));
+        Assert.InRange(int.Parse(TextOf("GameFinish", "Point")), 1, 249);
+        Host.Frames(30);
+        Assert.Equal("250", TextOf("GameFinish", "Point"));
+        Assert.Equal(new[] { "star light", "star light", "star light" }, Stars());
+        Assert.False(NextShown("GameFinish"));
+        Assert.Equal(1, InterstitialAd.ShownCount);
+
+        AddLevel2();
+        Assert.True(Game.CheckLockLevelProperty(2));
+        Find("GameFinish").SendMessage("EventButtonResetLevel");
+        WaitLevelLoaded("Level 1");
+        Screens.displayLoadGame.displayPlayLevelGame.SendMessage("HideDisplayLevelGame");
+        Level.AddPoint(150);
+        Assert.True(WalkTo(31));
+        Assert.Equal(31 + 1 + 10, Game.GetGold());
+        Assert.Equal((3, 250), (Game.GetStarLevelProperty(1), Game.GetLevelProperty(1).GetPoint()));
+        Assert.Equal(new[] { "star light", "star light", "star dark" }, Stars());
+        Assert.False(Game.CheckLockLevelProperty(2));
+        Assert.True(NextShown("GameFinish"));
+    }
+
+    static string[] Stars() => System.Array.ConvertAll(new[] { "Star1", "Star2", "Star3" }, s => Find(s).GetComponent<Image>().sprite.name);
+
+    [Fact]
+    public void LevelFinishWithUnmetConditionIsGameOver()
+    {
+        Program.StartGame();
+        CheckPointSaveLoadData.eventConditionsFinishGame += () => false;
+        Assert.True(WalkTo(31));
+        Assert.Equal(GameManager.GameStatus.Result, GameManager.gameStatus);
+        Assert.Equal((1f, 0f), (Alpha("GameOver"), Alpha("GameFinish")));
+        Assert.Equal(11, Game.GetGold());
+        Assert.Equal(0, Game.GetStarLevelProperty(1));
+        Assert.False(NextShown("GameOver"));
+    }
+
+    [Fact]
+    public void ResultScreens()
+    {
+        Program.StartGame();
+        AddLevel2();
+        Assert.True(WalkTo(31));
+        Find("GameFinish").SendMessage("EventButtonNextLevel");
+        WaitLevelLoaded("Level 2");
+        Assert.Equal("LEVEL 2", TextOf("DisplayPlayLevelGame", "Level"));
+        Screens.displayLoadGame.displayPlayLevelGame.SendMessage("HideDisplayLevelGame");
+        Die();
+        Find("GameLose").SendMessage("EventButtonResetLevel");
+        WaitLevelLoaded("Level 2");
+        Assert.Equal(0, Alpha("DisplayGameResult"));
+        Screens.displayLoadGame.displayPlayLevelGame.SendMessage("HideDisplayLevelGame");
+        Assert.Equal("3", TextOf("DisplayPropertyPlayer", "Life"));
+        Find("GameLose").SendMessage("EventButtonHome");
+        WaitLevelLoaded("Main Menu");
+        Assert.True(GameLevelManager.instance == null);
+    }
+
+    [Fact]
+    public void PauseMenu()
+    {
+        Program.StartGame();
+        BannerView banner = Get<AdmobManager>().Get<BannerView>("bannerView");
+        Find("DisplayPropertyPlayer").SendMessage("GamePause");
+        Assert.Equal(GameManager.GameStatus.Pause, GameManager.gameStatus);
+        Assert.Equal(1, Alpha("DisplayGamePause"));
+        Assert.True(banner.IsShown);
+        Image music = Find("SoundBG").GetComponent<Image>(), sound = Find("SoundFX").GetComponent<Image>();
+        Assert.Equal(("music on", "sound on"), (music.sprite.name, sound.sprite.name));
+        Find("DisplayGamePause").SendMessage("EventButtonSoundBG");
+        Find("DisplayGamePause").SendMessage("EventButtonSoundFX");
+        Assert.Equal(("music off", "sound off"), (music.sprite.name, sound.sprite.name));
+        Assert.False(SoundManager.instance.GetSoundBG() || SoundManager.instance.GetSoundFX());
+
+        Find("DisplayGamePause").SendMessage("EventButtonPlay");
+        Assert.Equal(GameManager.GameStatus.Playing, GameManager.gameStatus);
+        Assert.False(banner.IsShown);
+        Assert.Equal(0, Alpha("DisplayGamePause"));
+
+        Assert.True(WalkTo(6));
+        Find("DisplayPropertyPlayer").SendMessage("GamePause");
+        Assert.Equal("music off", music.sprite.name);
+        Find("DisplayGamePause").SendMessage("EventButtonResetLevel");
+        WaitLevelLoaded("Level 1");
+        Assert.Equal(new Vector3(0, 1, 0), Hero.position);
+        Screens.displayLoadGame.displayPlayLevelGame.SendMessage("HideDisplayLevelGame");
+        Find("DisplayPropertyPlayer").SendMessage("GamePause");
+        Find("DisplayGamePause").SendMessage("EventButtonHome");
+        WaitLevelLoaded("Main Menu");
     }
 }
