@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>An object that a checkpoint resets (stands for a trap or a rescue); counts its resets.</summary>
-public class ResetProbe : MonoBehaviour, IObjectLoadPointSave
+public class FlowResetProbe : MonoBehaviour, IObjectLoadPointSave
 {
     public int resets;
     public void ResetObject() => resets++;
@@ -37,7 +37,7 @@ public static class FlowScene
             }
             foreach (float x in new[] { -5f, 9f, 14f })
             {
-                Scenes.Add<ResetProbe>(Scenes.Make("Probe " + x, null, x, 3));
+                Scenes.Add<FlowResetProbe>(Scenes.Make("Probe " + x, null, x, 3));
             }
         });
     }

@@ -100,6 +100,8 @@ public class FlowTests : GameTest
     {
         Program.StartGame();
         Die();
+        Die();
+        Assert.Equal(2, Level.lifePlayerCurrent);
         Assert.Equal(GameManager.GameStatus.Result, GameManager.gameStatus);
         Assert.Equal(1, InterstitialAd.ShownCount);
         Assert.Equal((1f, 1f, 0f), (Alpha("DisplayGameResult"), Alpha("GameLose"), Alpha("GameOver")));
@@ -126,7 +128,7 @@ public class FlowTests : GameTest
     {
         Level1WithCheckPoints();
         Program.StartGame();
-        ResetProbe[] probes = Object.FindObjectsOfType<ResetProbe>();
+        FlowResetProbe[] probes = Object.FindObjectsOfType<FlowResetProbe>();
         Hero.position = new Vector2(13, 0.8f);
         Host.Frames(5);
         Assert.True(WalkTo(7));
