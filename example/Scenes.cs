@@ -95,7 +95,7 @@ public static class Scenes
         Add<SoundManager>(Make("SoundManager", root.transform));
     }
 
-    static void BuildLevel1()
+    public static void BuildLevel1()
     {
         Add<LayerManager>(Make("LayerManager"));
         Add<AdmobManager>(Make("AdmobManager"));

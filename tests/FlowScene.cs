@@ -12,13 +12,10 @@ public class FlowResetProbe : MonoBehaviour, IObjectLoadPointSave
 /// <summary>What the Flow tests add to the example's scenes, wired as the editor would.</summary>
 public static class FlowScene
 {
-    static readonly Action buildLevel1 = (Action)Delegate.CreateDelegate(typeof(Action),
-        typeof(Scenes).GetMethod("BuildLevel1", BindingFlags.NonPublic | BindingFlags.Static));
-
     /// <summary>"Level 2" in the build (index 2), laid out like Level 1, and in the level list.</summary>
     public static void AddLevel2()
     {
-        Host.RegisterScene("Level 2", 2, buildLevel1);
+        Host.RegisterScene("Level 2", 2, Scenes.BuildLevel1);
         GameManager.instance.AddLevelPropertyAtStartGame(2, new LevelProperty("Level 2", "", null));
     }
 
@@ -27,7 +24,7 @@ public static class FlowScene
     {
         Host.RegisterScene("Level 1", 1, () =>
         {
-            buildLevel1();
+            Scenes.BuildLevel1();
             Transform level = GameObject.FindObjectsOfType<GameLevelManager>()[0].transform;
             foreach (float x in new[] { 20f, 8f, -3f })
             {

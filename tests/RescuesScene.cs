@@ -24,13 +24,12 @@ public class Rescue
 public static class RescuesScene
 {
     public const float ZoneX = 4, TargetX = 8;
-    static readonly MethodInfo level1 = typeof(Scenes).GetMethod("BuildLevel1", BindingFlags.NonPublic | BindingFlags.Static);
 
     /// <summary>Level 1 with the rescue that build adds, loaded and started as the game does.</summary>
     public static Rescue Load(Func<Rescue> build)
     {
         Rescue made = null;
-        Host.RegisterScene("Level 1", 1, () => { level1.Invoke(null, null); made = build(); });
+        Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); made = build(); });
         Program.StartGame();
         return made;
     }
