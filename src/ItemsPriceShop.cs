@@ -26,7 +26,7 @@ public class ItemsPriceShop : MonoBehaviourSample {
         if (GameManager.instance.GetGold() < numberCoin) {
             DisplayGameLevelManager.instance.displayShop.ShowDisplayNotEnoughMoney(numberCoin);
         } else {
-            GameManager.instance.LossGold(numberCoin);
+            GameLevelManager.instance.LossCoin(numberCoin);
 
             // The bought object spawns at the player's current position after the gold is taken.
             Instantiate(objPrice, PlayerManager.instance.tfPlayer.position, Quaternion.identity);
