@@ -136,7 +136,8 @@ public class AdmobManager : Singleton<AdmobManager>
         // Get singleton reward based video ad reference.
         this.rewardBasedVideo = RewardBasedVideoAd.Instance;
 
-        // RewardBasedVideoAd is a singleton, so handlers should only be registered once.
+        // RewardBasedVideoAd is a singleton that outlives this scene, so OnDestroy removes these
+        // handlers again.
         this.rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         // Reloading on close rather than on reward means a video dismissed early still triggers
         // the next request.
@@ -156,6 +157,12 @@ public class AdmobManager : Singleton<AdmobManager>
             rewardBasedVideoRewarded();
             rewardBasedVideoRewarded = null;
         }
+    }
+
+    protected override void OnDestroy()
+    {
+        rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClose;
     }
 
     private void HandleRewardBasedVideoClose(object sender, System.EventArgs args)

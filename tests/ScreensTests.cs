@@ -40,6 +40,8 @@ public class ScreensTests : GameTest
 
         shop.gameObject.SendMessage("OffDisplayShopGame");
         Assert.Equal((GameManager.GameStatus.Playing, 0f), (Status, Alpha(shop)));
+        Host.Frames(2);
+        Assert.Equal(0, Object.FindObjectsOfType<ItemsRecoverHp>().Count(i => i.gameObject.activeInHierarchy));
     }
 
     [Fact]
@@ -60,6 +62,23 @@ public class ScreensTests : GameTest
         Assert.Equal(30, Gold);
         Assert.Equal("30", TextOf("DisplayShop", "Coin"));
         Assert.Equal("30", TextOf("DisplayPropertyPlayer", "Gold"));
+    }
+
+    /// <summary>A video closed early, then Restart: the next reward is paid once, by the new level's ad hub.</summary>
+    [Fact]
+    public void RewardedVideoAfterRestartPaysOnce()
+    {
+        Program.StartGame();
+        Display.displayShop.Xemvideo(20);
+        Display.displayGamePause.EventButtonResetLevel();
+        Host.RunUntil(() => Status == GameManager.GameStatus.MenuLevel);
+        Host.Frames(20);
+        Display.displayLoadGame.displayPlayLevelGame.SendMessage("HideDisplayLevelGame");
+        Assert.Equal(GameManager.GameStatus.Playing, Status);
+
+        Display.displayShop.Xemvideo(20);
+        RewardBasedVideoAd.Instance.RewardForTest();
+        Assert.Equal(30, Gold);
     }
 
     [Fact]
