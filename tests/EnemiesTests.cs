@@ -52,7 +52,7 @@ public class EnemiesTests : GameTest
     {
         EnemyMoveLandNoAttack walker = null;
         // Limits beyond the Floor wall (right side 40.5) and the floor's right end (x 65).
-        Play(() => walker = Walker(50, 30, 70).Also(w => w.GetComponent<AIEnemyMoveLand>().Set("speedMove", 6f)));
+        Play(() => { walker = Walker(50, 30, 70); walker.GetComponent<AIEnemyMoveLand>().Set("speedMove", 6f); });
         var (min, max) = Range(walker.transform, 300);
         Assert.InRange(min, 40.8f, 41.1f);
         Assert.InRange(max, 64.4f, 64.6f);
@@ -203,15 +203,19 @@ public class EnemiesTests : GameTest
     {
         CheckPointObjectActivitedEnemy activator = null;
         EnemyMoveLandNoAttack walker = null;
+        EnemyNoMoveAndAttackBullet shooter = null;
         Play(() =>
         {
             activator = Activator(3);
             walker = Walker(8, 5, 11);
-            activator.Get<System.Collections.Generic.List<GameObject>>("listObjectActivited").Add(walker.gameObject);
+            shooter = Shooter(9);
+            activator.Get<System.Collections.Generic.List<GameObject>>("listObjectActivited").AddRange(new[] { walker.gameObject, shooter.gameObject });
         });
+        Animator shooting = shooter.GetComponent<Animator>();
         Host.Frames(30);
         Assert.Equal(8, walker.transform.position.x);
         Assert.Equal(EnemyManager.EnemyState.Idle, walker.enemyState);
+        Assert.False(shooting.GetBool("isAttack"));
 
         Press(500);
         Assert.True(Host.RunUntil(() => !activator.gameObject.activeSelf, 100));
@@ -219,14 +223,19 @@ public class EnemiesTests : GameTest
         Assert.Equal(EnemyManager.EnemyState.Move, walker.enemyState);
         Host.Frames(10);
         Assert.True(walker.transform.position.x < 8);
+        Assert.True(shooting.GetBool("isAttack"));
     }
-}
 
-static class EnemiesTestExtensions
-{
-    public static T Also<T>(this T value, Action<T> action)
+    [Fact]
+    public void ShooterHoldsFireWhileTheHeroIsFar()
     {
-        action(value);
-        return value;
+        EnemyNoMoveAndAttackBullet shooter = null;
+        Play(() => shooter = Shooter(10.5f));
+        Animator animator = shooter.GetComponent<Animator>();
+        Assert.False(Host.RunUntil(() => animator.GetBool("isAttack"), 100));
+        Press(500);
+        Host.Frames(20);
+        Release();
+        Assert.True(Host.RunUntil(() => animator.GetBool("isAttack"), 100));
     }
 }
