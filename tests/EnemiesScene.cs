@@ -73,7 +73,7 @@ static class EnemiesScene
         Add<CircleCollider2D>(bullet).Set("isTrigger", true).radius = 0.2f;
         Scenes.Body(bullet, RigidbodyType2D.Kinematic, 0);
         Add<BulletEnemyDirection>(bullet).Set("timeLife", 2f);
-        GameObject shooter = Body("EnemyShooter", x, 0.5f, 1, RigidbodyType2D.Kinematic, 0);
+        GameObject shooter = Body("EnemyShooter", x, 0.5f, 1, RigidbodyType2D.Dynamic, 0);
         return Add<EnemyNoMoveAndAttackBullet>(shooter).Set("Hp", 10f).Set("timeChangeDirection", 2f)
             .Set("limitTimeAttack", new Vector2(1, 1.5f)).Set("objBullet", bullet)
             .Set("tfPointAttackBullet", Make("PointAttack", shooter.transform, x - 0.6f, 0.6f).transform)
