@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using static Scenes;
 
@@ -10,12 +9,11 @@ using static Scenes;
 /// </summary>
 static class EnemiesScene
 {
-    static readonly Action level1 = (Action)typeof(Scenes).GetMethod("BuildLevel1", BindingFlags.NonPublic | BindingFlags.Static).CreateDelegate(typeof(Action));
 
     /// <summary>Level 1 with the extra objects, played to its intro's end (status Playing).</summary>
     public static void Play(Action extra)
     {
-        Host.RegisterScene("Level 1", 1, () => { level1(); extra(); });
+        Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); extra(); });
         Program.StartGame();
     }
 

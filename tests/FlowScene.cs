@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>An object that a checkpoint resets (stands for a trap or a rescue); counts its resets.</summary>
