@@ -134,7 +134,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity = new Vector2(0, -9.81f);
         public static bool queriesStartInColliders = true;
-        const float Touch = 0.01f;
+        const float Touch = 0.01f, Friction = 0.4f;
         internal static readonly string[] layerNames = new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" }
             .Concat(new string[26]).ToArray();
         static readonly bool[,] ignoreLayers = new bool[32, 32];
@@ -255,7 +255,13 @@ namespace UnityEngine
                 {
                     body.velocity += gravity * body.gravityScale * dt;
                     MoveAxis(body, body.velocity.x * dt, 0);
-                    MoveAxis(body, body.velocity.y * dt, 1);
+                    if (MoveAxis(body, body.velocity.y * dt, 1) > 0)
+                    {
+                        // Landed on something: friction (the default material's 0.4) slows sliding.
+                        float slow = Friction * Math.Abs(gravity.y) * body.gravityScale * dt;
+                        body.velocity = new Vector2(Mathf.MoveTowards(body.velocity.x, 0, slow), body.velocity.y);
+                    }
+                    PushOut(body);
                     KeepJoints(body);
                 }
                 else body.transform.position += (Vector3)(body.velocity * dt);
@@ -266,13 +272,16 @@ namespace UnityEngine
         static IEnumerable<Collider2D> Solid(Rigidbody2D body, bool own)
             => Host.colliders.Where(c => c.Live && !c.isTrigger && (c.attachedRigidbody == body) == own);
 
-        static void MoveAxis(Rigidbody2D body, float delta, int axis)
+        /// <summary>Moves along one axis and stops against solids; returns the push-back, signed
+        /// against the motion (above 0 when something was in the way).</summary>
+        static float MoveAxis(Rigidbody2D body, float delta, int axis)
         {
-            if (delta == 0) return;
+            if (delta == 0) return 0;
             Transform t = body.transform;
             t.position += axis == 0 ? new Vector3(delta, 0, 0) : new Vector3(0, delta, 0);
             List<Collider2D> mine = Solid(body, true).ToList();
-            if (mine.Count == 0) return;
+            float pushed = 0;
+            if (mine.Count == 0) return 0;
             foreach (Collider2D other in Solid(body, false).ToList())
                 foreach (Collider2D own in mine)
                 {
@@ -284,6 +293,27 @@ namespace UnityEngine
                     if (Math.Sign(push) == Math.Sign(delta) || Math.Abs(push) > Math.Abs(delta) + 1e-3f) continue;
                     t.position += axis == 0 ? new Vector3(push, 0, 0) : new Vector3(0, push, 0);
                     body.velocity = axis == 0 ? new Vector2(0, body.velocity.y) : new Vector2(body.velocity.x, 0);
+                    pushed = -push * Math.Sign(delta);
+                }
+            return pushed;
+        }
+
+        /// <summary>A body moved into a solid by its transform is pushed out the shortest way.</summary>
+        static void PushOut(Rigidbody2D body)
+        {
+            foreach (Collider2D own in Solid(body, true).ToList())
+                foreach (Collider2D other in Solid(body, false).ToList())
+                {
+                    if (Ignored(own, other) || Overlap(own, other) <= 1e-3f) continue;
+                    own.Box(out Vector2 amin, out Vector2 amax);
+                    other.Box(out Vector2 bmin, out Vector2 bmax);
+                    float left = amax.x - bmin.x, right = bmax.x - amin.x, down = amax.y - bmin.y, up = bmax.y - amin.y;
+                    float least = Math.Min(Math.Min(left, right), Math.Min(down, up));
+                    Vector2 move = least == up ? new Vector2(0, up) : least == down ? new Vector2(0, -down)
+                                 : least == left ? new Vector2(-left, 0) : new Vector2(right, 0);
+                    body.transform.position += (Vector3)move;
+                    if (move.x != 0 && Math.Sign(body.velocity.x) == -Math.Sign(move.x)) body.velocity = new Vector2(0, body.velocity.y);
+                    if (move.y != 0 && Math.Sign(body.velocity.y) == -Math.Sign(move.y)) body.velocity = new Vector2(body.velocity.x, 0);
                 }
         }
 
