@@ -47,11 +47,12 @@ public class ElementRockFall : TrapManager
     /// <summary>
     /// dua da ve vi tri ban dau
     /// </summary>
-    public void ResetObject()
+    public override void ResetObject()
     {
         transform.position = localEntry;
         isMove = false;
         animator.enabled = false;
+        gameObject.SetActive(true);
     }
 
     /// <summary>

@@ -1,0 +1,45 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Traps placed in Level 1 as the editor places them: built with the scene, so GameLevelManager's
+/// Awake hands each one to the checkpoint on its left.
+/// </summary>
+public static class TrapsScene
+{
+    /// <summary>Level 1 as the example builds it, plus the given objects.</summary>
+    public static void Level1With(Action extra)
+    {
+        var level1 = (Action)Delegate.CreateDelegate(typeof(Action),
+            typeof(Scenes).GetMethod("BuildLevel1", BindingFlags.NonPublic | BindingFlags.Static));
+        Host.RegisterScene("Level 1", 1, () => { level1(); extra(); });
+    }
+
+    /// <summary>An object with a box collider, an animator, a sprite and the script T.</summary>
+    public static T Trap<T>(float x, float y, float w = 1, float h = 1, bool trigger = true,
+        int layer = Scenes.Trap, Transform parent = null) where T : Component
+    {
+        GameObject go = Scenes.Make(typeof(T).Name, parent, x, y, layer);
+        Scenes.Box(go, w, h, trigger);
+        go.AddComponent<Animator>();
+        go.AddComponent<SpriteRenderer>();
+        return go.AddComponent<T>();
+    }
+
+    public static Transform Point(float x, float y) => Scenes.Make("Point", null, x, y).transform;
+
+    /// <summary>A mover's limits: Set(a, pa).Set(b, pb).</summary>
+    public static T Limits<T>(this T trap, string a, Vector2 pa, string b, Vector2 pb) where T : Component
+        => trap.Set(a, Point(pa.x, pa.y)).Set(b, Point(pb.x, pb.y));
+
+    /// <summary>An activator checkpoint at x that wakes the given traps.</summary>
+    public static CheckPointObjectActivitedTrap Activator(float x, params Component[] traps)
+    {
+        GameObject go = Scenes.Make("ActivatorTrap", null, x, 1);
+        Scenes.Box(go, 1, 4, true);
+        return go.AddComponent<CheckPointObjectActivitedTrap>()
+            .Set("listObjectActivited", traps.Select(t => t.gameObject).ToList());
+    }
+}
