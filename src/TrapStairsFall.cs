@@ -95,7 +95,11 @@ public class TrapStairsFall : MonoBehaviourSample, IObjectLoadPointSave
     /// </summary>
     public void ResetObject()
     {
-        // The list of steps is rebuilt so the fall sequence can run again from the first step.
+        // The list of steps is rebuilt so the fall sequence can run again from the first step, once
+        // the trigger starts it; a fall or a pending hide from before the respawn is dropped.
+        isStart = false;
+        timeCurrent = 0;
+        StopAllCoroutines();
         boxPointtCheck.enabled = true;
         listStairs.Clear();
         for (int i = 0; i < listTFStairs.Count; i++)

@@ -42,4 +42,22 @@ public static class TrapsScene
         return go.AddComponent<CheckPointObjectActivitedTrap>()
             .Set("listObjectActivited", traps.Select(t => t.gameObject).ToList());
     }
+
+    /// <summary>Three steps at x 4..6 that fall 0.5 s apart once the hero crosses x = 2.</summary>
+    public static (Rigidbody2D[] steps, BoxCollider2D trigger) Stairs()
+    {
+        GameObject check = Scenes.Make("CheckPointStairsFall", null, 2, 1);
+        BoxCollider2D trigger = Scenes.Box(check, 1, 4, true);
+        TrapStairsFall stairs = Scenes.Make("TrapStairsFall", null, 5, 3).AddComponent<TrapStairsFall>();
+        stairs.Set("timeStairFall", 0.5f).Set("boxPointtCheck", trigger);
+        check.AddComponent<CheckPointStairsFall>().Set("trapStairsFall", stairs);
+        var steps = new Rigidbody2D[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject step = Scenes.Make("Step", stairs.transform, 4 + i, 3, Scenes.Floor);
+            Scenes.Box(step, 0.9f, 0.3f);
+            steps[i] = Scenes.Body(step, RigidbodyType2D.Kinematic);
+        }
+        return (steps, trigger);
+    }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TrapsScene;
@@ -240,23 +241,8 @@ public class TrapsTests : GameTest
     [Fact]
     public void CrumblingStairs()
     {
-        Rigidbody2D[] steps = null;
-        BoxCollider2D trigger = null;
-        Play(() =>
-        {
-            GameObject check = Scenes.Make("CheckPointStairsFall", null, 2, 1);
-            trigger = Scenes.Box(check, 1, 4, true);
-            TrapStairsFall stairs = Scenes.Make("TrapStairsFall", null, 5, 3).AddComponent<TrapStairsFall>();
-            stairs.Set("timeStairFall", 0.5f).Set("boxPointtCheck", trigger);
-            check.AddComponent<CheckPointStairsFall>().Set("trapStairsFall", stairs);
-            steps = new Rigidbody2D[3];
-            for (int i = 0; i < 3; i++)
-            {
-                GameObject step = Scenes.Make("Step", stairs.transform, 4 + i, 3, Scenes.Floor);
-                Scenes.Box(step, 0.9f, 0.3f);
-                steps[i] = Scenes.Body(step, RigidbodyType2D.Kinematic);
-            }
-        });
+        (Rigidbody2D[] steps, BoxCollider2D trigger) = (null, null);
+        Play(() => (steps, trigger) = Stairs());
         Func<int, bool> falling = i => steps[i].bodyType == RigidbodyType2D.Dynamic;
         Host.Frames(30);
         Assert.False(falling(0));
@@ -288,6 +274,27 @@ public class TrapsTests : GameTest
         Hero.position = new Vector2(x, 1.2f);
         Hero.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         Host.Frames(30);
+    }
+
+    /// <summary>A respawn in the middle of a fall puts the stairs back to wait for the trigger.</summary>
+    [Fact]
+    public void CrumblingStairsWaitForTheTriggerAfterARespawn()
+    {
+        Rigidbody2D[] steps = null;
+        Play(() => steps = Stairs().steps);
+        Func<bool> anyFalling = () => steps.Any(s => s.bodyType == RigidbodyType2D.Dynamic);
+        Touch.Hold(500, 25);
+        Assert.True(Host.RunUntil(anyFalling, 30));
+        Respawn();
+        Host.Frames(100);
+        Assert.False(anyFalling());
+
+        Touch.Hold(500, 25);
+        Assert.True(Host.RunUntil(() => steps.All(s => s.bodyType == RigidbodyType2D.Dynamic), 100));
+        Host.Frames(30);
+        Respawn();
+        Host.Frames(200);
+        Assert.All(steps, s => Assert.True(s.gameObject.activeSelf));
     }
 
     [Fact]
