@@ -261,7 +261,6 @@ namespace UnityEngine
                         float slow = Friction * Math.Abs(gravity.y) * body.gravityScale * dt;
                         body.velocity = new Vector2(Mathf.MoveTowards(body.velocity.x, 0, slow), body.velocity.y);
                     }
-                    PushOut(body);
                     KeepJoints(body);
                 }
                 else body.transform.position += (Vector3)(body.velocity * dt);
@@ -296,25 +295,6 @@ namespace UnityEngine
                     pushed = -push * Math.Sign(delta);
                 }
             return pushed;
-        }
-
-        /// <summary>A body moved into a solid by its transform is pushed out the shortest way.</summary>
-        static void PushOut(Rigidbody2D body)
-        {
-            foreach (Collider2D own in Solid(body, true).ToList())
-                foreach (Collider2D other in Solid(body, false).ToList())
-                {
-                    if (Ignored(own, other) || Overlap(own, other) <= 1e-3f) continue;
-                    own.Box(out Vector2 amin, out Vector2 amax);
-                    other.Box(out Vector2 bmin, out Vector2 bmax);
-                    float left = amax.x - bmin.x, right = bmax.x - amin.x, down = amax.y - bmin.y, up = bmax.y - amin.y;
-                    float least = Math.Min(Math.Min(left, right), Math.Min(down, up));
-                    Vector2 move = least == up ? new Vector2(0, up) : least == down ? new Vector2(0, -down)
-                                 : least == left ? new Vector2(-left, 0) : new Vector2(right, 0);
-                    body.transform.position += (Vector3)move;
-                    if (move.x != 0 && Math.Sign(body.velocity.x) == -Math.Sign(move.x)) body.velocity = new Vector2(0, body.velocity.y);
-                    if (move.y != 0 && Math.Sign(body.velocity.y) == -Math.Sign(move.y)) body.velocity = new Vector2(body.velocity.x, 0);
-                }
         }
 
         static void KeepJoints(Rigidbody2D body)

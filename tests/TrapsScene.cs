@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -12,9 +11,7 @@ public static class TrapsScene
     /// <summary>Level 1 as the example builds it, plus the given objects.</summary>
     public static void Level1With(Action extra)
     {
-        var level1 = (Action)Delegate.CreateDelegate(typeof(Action),
-            typeof(Scenes).GetMethod("BuildLevel1", BindingFlags.NonPublic | BindingFlags.Static));
-        Host.RegisterScene("Level 1", 1, () => { level1(); extra(); });
+        Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); extra(); });
     }
 
     /// <summary>An object with a box collider, an animator, a sprite and the script T.</summary>
