@@ -96,6 +96,7 @@ public class BossDr_Octopus : BossManager
     protected override void Start()
     {
         base.Start();
+        CheckPointSaveLoadData.eventConditionsFinishGame += CheckPointSaveLoadData_eventConditionsFinishGame;
         // The boss starts hidden, inactive and with its collider off, so it cannot be hit before
         // the appear animation finishes.
         ChangeBossState(BossState.Hide);

@@ -75,6 +75,7 @@ public class BossGreenGoblin : BossManager
     protected override void Start()
     {
         base.Start();
+        CheckPointSaveLoadData.eventConditionsFinishGame += CheckPointSaveLoadData_eventConditionsFinishGame;
 
         // Starts hidden with the collider off so it can't be hit or collide until BossAppear runs.
         ChangeBossState(BossState.Hide);

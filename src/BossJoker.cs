@@ -163,6 +163,7 @@ public class BossJoker : BossManager
     protected override void Start()
     {
         base.Start();
+        CheckPointSaveLoadData.eventConditionsFinishGame += CheckPointSaveLoadData_eventConditionsFinishGame;
 
         ChangeBossState(BossState.Hide);
 

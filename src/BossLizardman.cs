@@ -74,6 +74,7 @@ public class BossLizardman : BossManager {
     protected override void Start()
     {
         base.Start();
+        CheckPointSaveLoadData.eventConditionsFinishGame += CheckPointSaveLoadData_eventConditionsFinishGame;
 
         ChangeBossState(BossState.Hide);
         gameObject.SetActive(false);
@@ -573,7 +574,7 @@ public class BossLizardman : BossManager {
     /// </summary>
     public override void ObjectDamage(GameObject objDamage, float damage, Vector2 directionAttack, float forceAction)
     {
-        if (bossState != BossState.Die || bossState != BossState.Hide)
+        if (bossState != BossState.Die && bossState != BossState.Hide)
         {
             if (objDamage.layer == Singleton<LayerManager>.instance.iLayerPlayer
             && PlayerManager.CheckBodyPartPlayerCollision(objDamage) == PlayerManager.BodyParts.SpriderSilk)

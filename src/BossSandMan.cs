@@ -65,6 +65,7 @@ public class BossSandMan : BossManager
     protected override void Start()
     {
         base.Start();
+        CheckPointSaveLoadData.eventConditionsFinishGame += CheckPointSaveLoadData_eventConditionsFinishGame;
         // Starts hidden and inactive so that only BossAppear can bring it into the scene.
         ChangeBossState(BossState.Hide);
         collider.enabled = false;
@@ -228,7 +229,7 @@ public class BossSandMan : BossManager
     }
     public override void ObjectDamage(GameObject objDamage, float damage, Vector2 directionAttack, float forceAction)
     {
-        if (bossState != BossState.Die || bossState !=BossState.Hide)
+        if (bossState != BossState.Die && bossState !=BossState.Hide)
         {
             // Only bullets recognised as the SpriderSilk body part deal damage.
             if (PlayerManager.CheckBodyPartPlayerCollision(objDamage) == PlayerManager.BodyParts.SpriderSilk && objDamage.CompareTag("Bullet"))

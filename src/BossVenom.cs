@@ -70,6 +70,7 @@ public class BossVenom : BossManager
     protected override void Start()
     {
         base.Start();
+        CheckPointSaveLoadData.eventConditionsFinishGame += CheckPointSaveLoadData_eventConditionsFinishGame;
         ChangeBossState(BossState.Hide);
         gameObject.SetActive(false);
     }
@@ -314,7 +315,7 @@ public class BossVenom : BossManager
     }    
     private void DirectionLook(Vector2 localTarget)
     {
-        if (localTarget.x > transform.position.x)
+        if (localTarget.x <= transform.position.x)
         {
             transform.localEulerAngles = Vector3.zero;
         }
