@@ -14,7 +14,7 @@ public static class BossesScene
     public struct Off { public float x, y; public Off(float x, float y) { this.x = x; this.y = y; } }
 
     /// <summary>A clip: while the object is in `state` (any state if null) and its Animator's
-    /// `param` equals `value`, its events are sent one a frame: a name, a name and its argument,
+    /// `param` equals `value`, its events are sent one a frame, and again if it still holds (a loop): a name, a name and its argument,
     /// or an action standing for a curve the clip animates.</summary>
     public sealed class Clip
     {
@@ -97,8 +97,8 @@ public static class BossesScene
                 bool on = value == clip.value && (clip.state == null || boss.bossState == clip.state);
                 if (!on) { playing.Remove(clip); continue; }
                 playing.TryGetValue(clip, out int next);
-                if (next >= clip.events.Length) continue;
                 playing[clip] = Send(clip.events, next);
+                if (playing[clip] >= clip.events.Length) playing.Remove(clip);
             }
         }
 

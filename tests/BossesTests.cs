@@ -28,6 +28,13 @@ public class BossesTests : GameTest
     /// <summary>Runs the fight until the condition holds.</summary>
     static void Fight(Func<bool> until, int frames = 3000) => Assert.True(Host.RunUntil(until, frames));
 
+    static void Shoot(Transform target)
+    {
+        Vector2 aim = target.position - Find("PointAttackUp").transform.position;
+        Touch.Swipe(aim.x * 20, aim.y * 20);
+        Host.Frames(20);
+    }
+
     /// <summary>Silk shot at the boss kills it for its points; the Finish is a win only then.</summary>
     static void KillWithSilk(BossManager boss)
     {
@@ -35,9 +42,7 @@ public class BossesTests : GameTest
         int points = Points;
         for (int i = 0; i < 20 && boss.bossState != State.Die; i++)
         {
-            Vector2 aim = boss.transform.position - Find("PointAttackUp").transform.position;
-            Touch.Swipe(aim.x * 20, aim.y * 20);
-            Host.Frames(20);
+            Shoot(boss.transform);
         }
         Assert.Equal(State.Die, boss.bossState);
         Assert.Equal(points + 100, Points);
@@ -69,5 +74,148 @@ public class BossesTests : GameTest
         Summon(boss);
         Fight(() => HeroHp < 100);
         KillWithSilk(boss);
+    }
+
+    [Fact]
+    public void Joker()
+    {
+        Program.StartGame();
+        GameObject boom = Clips(Prefab<BoomBossJoker>(Scenes.Enemy, true, RigidbodyType2D.Dynamic),
+            new Clip(null, "isExplossion", 1, "EventAnimationEndExplossion"));
+        GameObject box = Prefab<BoxBossJoker>(Scenes.Trap, false, RigidbodyType2D.Dynamic, "tfPointAttack", At(0, -0.2f), "lengthAttack", 2f);
+        BossJoker boss = Place<BossJoker, CheckPointMapBossJoker>(14, 3.5f, new object[] {
+            "hP", 20f, "speedMove", 3f, "damageBullet", 10f, "speedBullet", 8f, "timeBossAppear", 60f,
+            "objBullet", Prefab<BulletBossJoker>(Scenes.Enemy, true), "pointAttackBullet", At(0, -1.1f),
+            "objBoom", boom, "damageBoom", 10f, "rangeDamageBoom", 2f, "pointAttackBoom", At(0, -1.1f),
+            "objBox", box, "damageBox", 10f, "rangeAttackBox", 1f, "pointAttackBox", At(0, -1.1f) },
+            2, "bossJoker", "tfPointAppear", new Vector3(14, 3.5f), "tfPointEntry", new Vector3(9, 3.5f));
+        Clips(boss.gameObject,
+            new Clip(State.Attack, "Attack", 1, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"),
+            new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBoom", "EventAnimationEndAttackBoom"),
+            new Clip(State.Attack, "Attack", 3, "EventAnimationAttackBox", "EventAnimationEndAttackBox"));
+        Summon(boss);
+        Fight(() => HeroHp < 100 && UnityEngine.Object.FindObjectsOfType<BoxBossJoker>().Length > 0);
+        BoxBossJoker dropped = UnityEngine.Object.FindObjectsOfType<BoxBossJoker>()[0];
+        for (int i = 0; i < 5 && dropped.gameObject.activeSelf; i++) Shoot(dropped.transform);
+        Assert.False(dropped.gameObject.activeSelf);
+        KillWithSilk(boss);
+    }
+
+    [Fact]
+    public void Venom()
+    {
+        Program.StartGame();
+        BossVenom boss = Place<BossVenom, CheckPointMapBoss>(8, 1, new object[] {
+            "hP", 20f, "timeBossAppear", 60f, "speedMove", 2f, "tfPointCheckForward", At(-0.75f, 0),
+            "objBullet", Prefab<BulletBossVenom>(Scenes.Enemy, true), "tfPointAttackBullet", At(-0.9f, 0.3f),
+            "speedMoveBullet", 8f, "damageBullet", 10f, "speedMoveSilkDragDrop", 6f, "tfPointHandSilkDragDrop", At(-0.9f, 0.3f),
+            "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
+        Host.Build(() =>
+        {
+            GameObject web = Scenes.Make("SilkVenom");
+            Scenes.Add<LineRenderer>(web);
+            boss.Set("silkSpriderBossVenom", Scenes.Add<SilkSpriderBossVenom>(web).Set("bossVenom", boss));
+        });
+        Clips(boss.gameObject, Appear,
+            new Clip(State.Attack, "Attack", 1, "EventAnimationAttackNearDamage", "EventAnimationEndAttackNear"),
+            new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"));
+        Summon(boss);
+        Fight(() => HeroHp < 100);
+        KillWithSilk(boss);
+    }
+
+    [Fact]
+    public void DrOctopus()
+    {
+        Program.StartGame();
+        Transform points = Scenes.Make("ArmPoints").transform;
+        Scenes.Make("Arm1", points, 3, 6);
+        Scenes.Make("Arm2", points, 6, 6);
+        BossDr_OctopusHandRobotManager arms = null;
+        Host.Build(() =>
+        {
+            arms = Scenes.Add<BossDr_OctopusHandRobotManager>(Scenes.Make("HandRobots"));
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject arm = Scenes.Make("HandRobot", arms.transform);
+                Scenes.Add<SpriteRenderer>(arm).size = new Vector2(0.3f, 0);
+                Wire(Scenes.Add<BossDr_OctopusHandRobot>(arm), new object[] { "tfPointAttack", At(0, 0) });
+            }
+        });
+        BossDr_Octopus boss = Place<BossDr_Octopus, CheckPointMapBossDr_Octorpus>(8, 3, new object[] {
+            "hP", 20f, "damageCollision", 10f, "timeAppear", 60f, "limitTimeAttack", new Vector2(1, 2),
+            "objBulletDr_Octopus", Clips(Prefab<BulletBossDr_Octopus>(Scenes.Enemy, true), new Clip(null, "isDestroy", 1, "EventAnimatorEndHide")),
+            "speedMovebulletDr_Octopus", 8f, "tfPointHandRight", At(1.2f, 0), "tfPointHandLeft", At(-1.2f, 0),
+            "numberAttackHandRobot", 1, "speedMoveHandRobot", 10f, "handRobotManager", arms },
+            2, "bossManager", "pointLocalAppear", new Vector3(8, 3), "tfListTFAttackHandRobot", points);
+        foreach (var arm in arms.GetComponentsInChildren<BossDr_OctopusHandRobot>()) arm.Set("bossDr_Octopus", boss);
+        Clips(boss.gameObject, Appear, new Clip(State.Attack, "Attack", 1,
+            "EventAniamtionAttackHandRightBoss", "EventAniamtionAttackHandLefttBoss", "EventAnimationEndAttackHandDr_Octopus"));
+        Summon(boss);
+        Fight(() => HeroHp < 100);
+        KillWithSilk(boss);
+    }
+
+    [Fact]
+    public void GreenGoblin()
+    {
+        Program.StartGame();
+        BossGreenGoblin boss = PlaceGoblin(60);
+        Summon(boss);
+        Fight(() => HeroHp < 100);
+        KillWithSilk(boss);
+    }
+
+    static BossGreenGoblin PlaceGoblin(float timeAppear)
+    {
+        BossGreenGoblin boss = Place<BossGreenGoblin, CheckPointMapBoss>(8, 3.5f, new object[] {
+            "Hp", 20f, "timeAttack", 0.5f, "timeAppear", timeAppear, "speedBullet", 8f, "damageBullet", 10f,
+            "objBullet", Prefab<BulletBossGreenGoblin>(Scenes.Enemy, true), "tfPointAtack", At(-0.9f, 0) },
+            2, "bossManager", "tfPointAppear", new Vector3(8, 3.5f));
+        Clips(boss.gameObject,
+            new Clip(State.Appear, "isAppear", 1, "EventAniamtionChangBossState", State.Idle),
+            new Clip(State.Attack, "isAttack", 1, "BossAttack", "EventAniamtionChangBossState", State.Idle),
+            new Clip(State.Disappear, "isAppear", 0, "BossHide"));
+        return boss;
+    }
+
+    [Fact]
+    public void SandMan()
+    {
+        Program.StartGame();
+        Players.spiderSilk.gameObject.tag = "Bullet";
+        GameObject saw = Clips(Prefab<TrapSandSaw>(Scenes.Trap, true),
+            new Clip(null, "isAppear", 1, (Action<GameObject>)(g => g.GetComponent<BoxCollider2D>().enabled = true), "DestroyGameObj"));
+        GameObject ball = Clips(Prefab<TrapCircleSand>(Scenes.Trap, false), new Clip(null, "isAppear", 1, "DestroyObj"));
+        BossSandMan boss = Place<BossSandMan, CheckPointMapBoss>(9, 1, new object[] {
+            "Hp", 20f, "damageCollision", 10f, "damageTrapSandman", 10f, "speedMoveTrapSandman", 4f, "timeAppear", 60f,
+            "objTrapSandSaw", saw, "tfpointAttackStomping", At(-1, -0.7f), "limitTimeAttack", new Vector2(1, 2),
+            "objTrapCircleSand", ball, "tfpointAttackCircleSand", At(-1.2f, -0.5f), "damageCircleSand", 10f,
+            "speedMovecircleSand", 4f, "distanceTrapCircleMove", 8f }, 2, "bossManager", "tfPointAppear", new Vector3(9, 1));
+        Clips(boss.gameObject, Appear,
+            new Clip(State.Attack, "isAttackI", 1, "EventAnimationEndAttackI"),
+            new Clip(State.Attack, "isAttackII", 1, "EventAnimationEndAttackII"));
+        Summon(boss);
+        Fight(() => HeroHp < 100);
+        KillWithSilk(boss);
+    }
+
+    /// <summary>Rules every boss shares: only silk hurts it, it leaves when its time is up, and
+    /// the Finish reached with the boss alive is a game over.</summary>
+    [Fact]
+    public void BossRules()
+    {
+        Program.StartGame();
+        BossGreenGoblin boss = PlaceGoblin(2);
+        Summon(boss);
+        boss.ObjectDamage(Hero.gameObject, 100, Vector2.right, 0);
+        boss.ObjectDamage(Find("EnemyLand"), 100, Vector2.right, 0);
+        Assert.NotEqual(State.Die, boss.bossState);
+        Fight(() => !boss.gameObject.activeSelf, 200);
+        Assert.Equal(State.Hide, boss.bossState);
+        Hero.position = Find("Finish").transform.position;
+        Host.Frames(2);
+        Assert.Equal(GameManager.GameStatus.Result, GameManager.gameStatus);
+        Assert.Equal(0, GameManager.instance.GetStarLevelProperty(1));
     }
 }
