@@ -292,7 +292,9 @@ public class PlayerProperty : MonoBehaviourSample
         objItemsShield.SetActive(true);
         objItemsShield.GetComponent<EffectItemsShield>().StartEffectItemsShield(timeEffect);
         // The handler zeroes the next damage event by ref and then removes the shield, so a shield
-        // absorbs exactly one hit.
+        // absorbs exactly one hit. Removing it first keeps a single subscription when a second
+        // shield is picked up while one is on.
+        PlayerAction.eventPlayerUndergoDamage -= PlayerAction_eventPlayerUndergoDamage;
         PlayerAction.eventPlayerUndergoDamage += PlayerAction_eventPlayerUndergoDamage;
     }
 

@@ -1,0 +1,91 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static HeroScene;
+
+public class HeroTests : GameTest
+{
+    [Fact]
+    public void TouchControl()
+    {
+        Program.StartGame();
+        Touch.Hold(250, 30);
+        float slow = Hero.position.x;
+        Assert.True(slow > 0.5f);
+        Assert.Equal(0f, Hero.eulerAngles.y);
+
+        Touch.Hold(-500, 30);
+        Assert.Equal(180f, Hero.eulerAngles.y);
+        Assert.Equal(2 * slow, slow - Hero.position.x, 1);
+
+        Touch.Tap();
+        Assert.Equal(PlayerManager.PlayerState.Jump, State);
+        Assert.True(Body.velocity.y > 0);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle, 200));
+
+        Touch.Swipe(100, 100);
+        Assert.Equal(PlayerManager.PlayerState.HangSilk, State);
+        Assert.True(Silk.gameObject.activeSelf);
+        Assert.Equal(0f, Hero.eulerAngles.y);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle, 300));
+
+        GameManager.instance.ChangeGameStatus(GameManager.GameStatus.Pause);
+        Vector3 before = Hero.position;
+        Touch.Hold(500, 30);
+        Touch.Tap();
+        Touch.Swipe(100, 100);
+        GameManager.instance.ChangeGameStatus(GameManager.GameStatus.Playing);
+        Host.Frames(20);
+        Assert.Equal(before, Hero.position);
+        Assert.Equal(PlayerManager.PlayerState.Idle, State);
+        Assert.False(Silk.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GroundWallAndCeilingSensing()
+    {
+        Program.StartGame();
+        PlayerCheckPointManager sensing = Hero.GetComponent<PlayerCheckPointManager>();
+        Block(0, 2.5f, 2, 0.5f);
+        Touch.Tap();
+        Assert.True(Host.RunUntil(() => sensing.isCheckDirectionUpper, 30));
+        Assert.InRange(Hero.position.y, 1.3f, 1.45f);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 200));
+
+        Block(4, 1.5f, 1, 3);
+        ControlPlayer control = DisplayGameLevelManager.instance.controlPlayer;
+        var finger = new UnityEngine.EventSystems.PointerEventData { position = new Vector2(500, 0) };
+        control.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+        control.OnDrag(finger);
+        Host.Frames(100);
+        Assert.True(sensing.isCheckDirectionForward);
+        Assert.Equal(3.1f, Hero.position.x, 2);
+        control.OnPointerUp(finger);
+        Host.Frames(5);
+
+        Touch.Tap();
+        Host.Frames(5);
+        float rising = Body.velocity.y;
+        Touch.Tap();
+        Assert.True(Body.velocity.y < rising);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 200));
+        Assert.Equal(0.8f, Hero.position.y, 2);
+    }
+}
+
+public class HeroDebug : GameTest
+{
+    readonly Xunit.Abstractions.ITestOutputHelper log;
+    public HeroDebug(Xunit.Abstractions.ITestOutputHelper log) { this.log = log; }
+    [Fact]
+    public void Dbg()
+    {
+        Program.StartGame();
+        Block(3, 1.5f, 1, 3);
+        Touch.Hold(500, 100);
+        Block(2, 2.5f, 2, 0.5f);
+        log.WriteLine($"{Hero.position} {Body.velocity} {State}");
+        Touch.Tap();
+        for (int i = 0; i < 20; i++) { Host.Frame(); log.WriteLine($"{Hero.position} {Body.velocity} {Hero.GetComponent<PlayerCheckPointManager>().isCheckDirectionUpper} {State}"); }
+    }
+}
