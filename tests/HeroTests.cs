@@ -71,6 +71,87 @@ public class HeroTests : GameTest
         Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 200));
         Assert.Equal(0.8f, Hero.position.y, 2);
     }
+
+    [Fact]
+    public void WebZip()
+    {
+        Program.StartGame();
+        Block(6, 3, 1, 6);
+        Touch.Swipe(-100, 100);
+        Assert.Equal(PlayerManager.PlayerState.HangSilk, State);
+        Assert.True(Host.RunUntil(() => !Silk.gameObject.activeSelf, 200));
+        Assert.Equal(0f, Hero.position.x, 3);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300));
+
+        Touch.Swipe(100, 30);
+        Host.Frames(15);
+        Assert.Equal(PlayerManager.PlayerState.HangSilk, State);
+        Touch.Tap();
+        Assert.False(Silk.gameObject.activeSelf);
+        Assert.Equal(PlayerManager.PlayerState.Jump, State);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300));
+        Assert.InRange(Hero.position.x, 0.5f, 4f);
+
+        Vector2 start = Hero.position;
+        Touch.Swipe(100, 30);
+        Assert.True(Host.RunUntil(() => !Silk.gameObject.activeSelf, 200));
+        Vector2 anchor = new Vector2(5.5f, start.y + 0.6f + (5.2f - start.x) * 0.3f);
+        Assert.True(Vector2.Distance(Hero.position, anchor) < 0.5f);
+        Assert.Equal(PlayerManager.PlayerState.Jump, State);
+    }
+
+    [Fact]
+    public void SilkAttack()
+    {
+        Program.StartGame();
+        GameObject coin = Get<ItemsCoin>().gameObject;
+        ItemsBoxContainItem box = Build(() =>
+        {
+            GameObject go = Scenes.Make("Box", null, 3, 4, Scenes.Trap);
+            Scenes.Box(go, 1, 1);
+            Scenes.Add<Animator>(go);
+            return Scenes.Add<ItemsBoxContainItem>(go).Set("objItems", coin);
+        });
+        Touch.Swipe(100, 100);
+        Assert.True(Host.RunUntil(() => !Silk.gameObject.activeSelf, 100));
+        Assert.True(box.GetComponent<Animator>().GetBool("isBroken"));
+        GameObject dropped = Object.FindObjectsOfType<ItemsCoin>().Select(c => c.gameObject).Single(g => g != coin);
+        Assert.Equal(box.transform.position, dropped.transform.position);
+        Assert.True(Vector2.Distance(Hero.position, new Vector2(0, 0.8f)) < 0.1f);
+
+        EnemyMoveLandNoAttack enemy = Enemy(3, 3, 3).Set("Hp", 30f);
+        Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300);
+        Touch.Swipe(100, -20);
+        Assert.True(Host.RunUntil(() => !Silk.gameObject.activeSelf, 100));
+        Assert.Equal(20f, enemy.Get<float>("Hp"));
+        Assert.Equal("enemy hurt", Sounds.Last());
+    }
+
+    [Fact]
+    public void TakingDamage()
+    {
+        Program.StartGame();
+        Enemy(2.5f, 0, 2.5f);
+        Assert.True(Host.RunUntil(() => Hp < 100, 100));
+        Assert.Equal(80f, Hp);
+        Assert.True(Body.velocity.x < 0);
+        Assert.Equal("hurt", Sounds.Last());
+
+        Host.Frames(100);
+        Block(4, 5, 2, 1);
+        Touch.Swipe(100, 100);
+        Host.Frames(5);
+        Assert.Equal(PlayerManager.PlayerState.HangSilk, State);
+        PlayerAction action = Hero.GetComponent<PlayerAction>();
+        action.ObjectDamage(Hero.gameObject, 10, Vector2.left, 100);
+        Assert.False(Silk.gameObject.activeSelf);
+        Assert.Equal(70f, Hp);
+
+        action.ObjectDamage(Hero.gameObject, 70, Vector2.left, 100);
+        Assert.Equal(PlayerManager.PlayerState.Died, State);
+        Assert.True(Hero.GetComponent<Animator>().GetBool("isDied"));
+        Assert.Equal("die", Sounds.Last());
+    }
 }
 
 public class HeroDebug : GameTest
