@@ -152,6 +152,121 @@ public class HeroTests : GameTest
         Assert.True(Hero.GetComponent<Animator>().GetBool("isDied"));
         Assert.Equal("die", Sounds.Last());
     }
+
+    static void Hit(float damage) => Hero.GetComponent<PlayerAction>().ObjectDamage(Hero.gameObject, damage, Vector2.left, 0);
+
+    [Fact]
+    public void Pickups()
+    {
+        Program.StartGame();
+        int gold = GameManager.instance.GetGold();
+        Hit(50);
+        Component[] items =
+        {
+            Item<ItemsLife>(2, 0.8f), Item<ItemsRecoverHp>(3, 0.8f, ("hpRecover", 30f)),
+            Item<ItemsRecoverHp>(4, 0.8f, ("hpRecover", 30f)), Get<ItemsCoin>(),
+        };
+        Touch.Hold(500, 80);
+        Assert.All(items, item => Assert.False(item.gameObject.activeSelf));
+        Assert.Equal(gold + 1, GameManager.instance.GetGold());
+        Assert.Equal(4, GameLevelManager.instance.lifePlayerCurrent);
+        Assert.Equal(100f, Hp);
+    }
+
+    [Fact]
+    public void Shield()
+    {
+        Program.StartGame();
+        GameObject shield = Property.Get<GameObject>("objItemsShield");
+        Item<ItemsShield>(1.5f, 0.8f, ("timeEffect", 5f));
+        Item<ItemsShield>(2.5f, 0.8f, ("timeEffect", 5f));
+        Touch.Hold(500, 40);
+        Assert.True(shield.activeSelf);
+        Hit(20);
+        Assert.Equal(100f, Hp);
+        Assert.False(shield.activeSelf);
+        Hit(20);
+        Assert.Equal(80f, Hp);
+
+        Item<ItemsShield>(Hero.position.x, 0.8f, ("timeEffect", 0.5f));
+        Host.Frames(2);
+        Assert.True(shield.activeSelf);
+        Host.Frames(30);
+        Assert.False(shield.activeSelf);
+        Hit(20);
+        Assert.Equal(60f, Hp);
+    }
+
+    [Fact]
+    public void EnergyAura()
+    {
+        Program.StartGame();
+        EnemyMoveLandNoAttack walker = Enemy(1.5f, 1.5f, 1.5f).Set("Hp", 1000f);
+        EnemyMoveLandNoAttack boss = Enemy(-1.5f, -1.5f, -1.5f).Set("Hp", 1000f);
+        boss.tag = "Boss";
+        Item<ItemsEnergy>(0, 0.8f, ("timeEffect", 0.5f));
+        Host.Frames(10);
+        float hp = walker.Get<float>("Hp");
+        Assert.InRange(hp, 980f, 995f);
+        Assert.Equal(1000f, boss.Get<float>("Hp"));
+        Host.Frames(20);
+        Assert.False(Property.Get<GameObject>("objItemsEnergy").activeSelf);
+        hp = walker.Get<float>("Hp");
+        Host.Frames(10);
+        Assert.Equal(hp, walker.Get<float>("Hp"));
+    }
+
+    [Fact]
+    public void Magnet()
+    {
+        Program.StartGame();
+        int gold = GameManager.instance.GetGold();
+        Item<ItemsMagnet>(0, 0.8f, ("time", 1f), ("radiusEffect", 4f));
+        ItemsCoin near = Item<ItemsCoin>(-2, 3, ("coin", 1)), far = Item<ItemsCoin>(-6, 3, ("coin", 1));
+        Host.Frames(60);
+        Assert.False(near.gameObject.activeSelf);
+        Assert.True(far.gameObject.activeSelf);
+        Assert.Equal(new Vector3(-6, 3), far.transform.position);
+        Assert.Equal(gold + 1, GameManager.instance.GetGold());
+        Assert.False(Property.Get<GameObject>("objItemsMagnet").activeSelf);
+    }
+
+    [Fact]
+    public void RotatingRingOfPickups()
+    {
+        Program.StartGame();
+        GameObject coin = Get<ItemsCoin>().gameObject;
+        ItemsRotation ring = Build(() => Scenes.Add<ItemsRotation>(Scenes.Make("Ring", null, 10, 4))
+            .Set("numberItems", 4).Set("radius", 2f).Set("speedRotate", 90f).Set("objItems", coin));
+        Assert.Equal(4, ring.transform.childCount);
+        Host.Frames(50);
+        Assert.Equal(90f, ring.transform.eulerAngles.z, 1);
+        Assert.Equal(new Vector2(10, 6), (Vector2)ring.transform.GetChild(0).position);
+
+        GameManager.instance.ChangeGameStatus(GameManager.GameStatus.Pause);
+        Host.Frames(20);
+        Assert.Equal(90f, ring.transform.eulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void ContactReactions()
+    {
+        Program.StartGame();
+        EnemyMoveLandNoAttack enemy = Enemy(3, 3, 3).Set("Hp", 30f);
+        Hero.position = new Vector2(3, 3);
+        Assert.True(Host.RunUntil(() => enemy.Get<float>("Hp") < 30, 100));
+        Assert.Equal(20f, enemy.Get<float>("Hp"));
+        Assert.True(Body.velocity.y > 0);
+
+        Hero.position = new Vector2(0, 0.8f);
+        Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300);
+        Block(-3, 1, 2, 2, Scenes.Trap, true).AddComponent<TrapSlowBossVenom>();
+        Touch.Hold(-500, 30);
+        Assert.Equal((0.8f, 0.8f), (Property.rateSpeedCurrent, Property.rateJumpCurrent));
+        Assert.Equal(400f, Property.ForceJumpCurrent().y, 1);
+        Touch.Hold(-500, 60);
+        Assert.Equal((1f, 1f), (Property.rateSpeedCurrent, Property.rateJumpCurrent));
+    }
 }
 
 public class HeroDebug : GameTest
