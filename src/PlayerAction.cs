@@ -68,6 +68,9 @@ public class PlayerAction : MonoBehaviourSample, IObjectDamage
         // Resets the controller before subscribing, so input left over from earlier play does not
         // reach these handlers.
         DisplayGameLevelManager.instance.controlPlayer.ResetControl();
+        // The static damage event outlives the scene too; a shield still on when the last level
+        // ended would otherwise keep absorbing hits in this one.
+        eventPlayerUndergoDamage = null;
         ControlPlayer.eventButtonEventMove += ControlPlayer_eventButtonEventMove;
         ControlPlayer.eventButonEventTap += ControlPlayer_eventButonEventTap;
         ControlPlayer.eventButtonEventLaunchSpiderSilk += ControlPlayer_eventButtonEventLaunchSpiderSilk;

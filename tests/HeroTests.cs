@@ -267,21 +267,19 @@ public class HeroTests : GameTest
         Touch.Hold(-500, 60);
         Assert.Equal((1f, 1f), (Property.rateSpeedCurrent, Property.rateJumpCurrent));
     }
-}
 
-public class HeroDebug : GameTest
-{
-    readonly Xunit.Abstractions.ITestOutputHelper log;
-    public HeroDebug(Xunit.Abstractions.ITestOutputHelper log) { this.log = log; }
     [Fact]
-    public void Dbg()
+    public void ShieldEndsWithItsLevel()
     {
         Program.StartGame();
-        Block(3, 1.5f, 1, 3);
-        Touch.Hold(500, 100);
-        Block(2, 2.5f, 2, 0.5f);
-        log.WriteLine($"{Hero.position} {Body.velocity} {State}");
-        Touch.Tap();
-        for (int i = 0; i < 20; i++) { Host.Frame(); log.WriteLine($"{Hero.position} {Body.velocity} {Hero.GetComponent<PlayerCheckPointManager>().isCheckDirectionUpper} {State}"); }
+        Item<ItemsShield>(0, 0.8f, ("timeEffect", 5f));
+        Host.Frames(2);
+        Get<DisplayGamePause>().SendMessage("EventButtonResetLevel");
+        Host.RunUntil(() => GameManager.gameStatus == GameManager.GameStatus.MenuLevel && GameLevelManager.instance != null);
+        Host.Frames(20);
+        DisplayGameLevelManager.instance.displayLoadGame.displayPlayLevelGame.SendMessage("HideDisplayLevelGame");
+        Host.Frames(30);
+        Hit(20);
+        Assert.Equal(80f, Hp);
     }
 }
