@@ -282,4 +282,17 @@ public class HeroTests : GameTest
         Hit(20);
         Assert.Equal(80f, Hp);
     }
+
+    [Fact]
+    public void NothingReachesADeadHero()
+    {
+        Program.StartGame();
+        Hit(100);
+        Assert.Equal(PlayerManager.PlayerState.Died, State);
+        int lives = GameLevelManager.instance.lifePlayerCurrent;
+        Hit(10);
+        Property.PlussHp(50);
+        Assert.Equal(0f, Hp);
+        Assert.Equal(lives, GameLevelManager.instance.lifePlayerCurrent);
+    }
 }
