@@ -123,12 +123,14 @@ public class TrapsTests : GameTest
     {
         TrapFist fist = null;
         Play(() => fist = Trap<TrapFist>(0.5f, -2.5f, 0.6f, 1, false).Set("damage", 10f).Set("speedCombo", 2f)
-            .Set("height", 3f).Set("animation", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1))));
+            .Set("height", 3f).Set("animation", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)))
+            .Set("hitSound", Scenes.Clip("punch")));
         float hp = Hp;
         Assert.True(Host.RunUntil(() => At(fist).y == 0.5f, 20));
         Assert.True(Host.RunUntil(() => At(fist).y == -2.5f, 20));
         Assert.True(Hp < hp);
         Assert.True(Host.RunUntil(() => At(fist).y == 0.5f, 20));
+        Assert.Contains(Sounds, c => c.name == "punch");
     }
 
     [Fact]
