@@ -109,6 +109,7 @@ public class BossesTests : GameTest
             "hP", 20f, "timeBossAppear", 60f, "speedMove", 2f, "tfPointCheckForward", At(-0.75f, 0),
             "objBullet", Prefab<BulletBossVenom>(Scenes.Enemy, true), "tfPointAttackBullet", At(-0.9f, 0.3f),
             "speedMoveBullet", 8f, "damageBullet", 10f, "speedMoveSilkDragDrop", 6f, "tfPointHandSilkDragDrop", At(-0.9f, 0.3f),
+            "damageAttackNear", 7f, "damageAttackNearSilkDrop", 12f,
             "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
         Host.Build(() =>
         {
@@ -120,7 +121,16 @@ public class BossesTests : GameTest
             new Clip(State.Attack, "Attack", 1, "EventAnimationAttackNearDamage", "EventAnimationEndAttackNear"),
             new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"));
         Summon(boss);
+        // The hero steps up to its face (within the 1 unit where it bites) and is bitten: 7 HP.
+        Hero.position = new Vector2(7.2f, 0.8f);
         Fight(() => HeroHp < 100);
+        Assert.Equal(93, HeroHp);
+        // Its web catches the hero, drags it in to the hand in front of the boss and bites: 12 HP.
+        Fight(() => Players.playerState == PlayerManager.PlayerState.LoseControl);
+        float caught = Hero.position.x, hp = HeroHp;
+        Fight(() => Players.playerState != PlayerManager.PlayerState.LoseControl);
+        Assert.Equal(hp - 12, HeroHp);
+        Assert.InRange(Hero.position.x, caught + 1, boss.transform.position.x - 0.7f);
         KillWithSilk(boss);
     }
 
