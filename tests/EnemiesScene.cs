@@ -13,7 +13,7 @@ static class EnemiesScene
     /// <summary>Level 1 with the extra objects, played to its intro's end (status Playing).</summary>
     public static void Play(Action extra)
     {
-        Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); extra(); });
+        GameTest.Level1With(extra);
         Program.StartGame();
     }
 

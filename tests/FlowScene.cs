@@ -21,9 +21,8 @@ public static class FlowScene
     /// <summary>Level 1 with more Save checkpoints out of order (one left of Start) and probes.</summary>
     public static void Level1WithCheckPoints()
     {
-        Host.RegisterScene("Level 1", 1, () =>
+        GameTest.Level1With(() =>
         {
-            Scenes.BuildLevel1();
             Transform level = GameObject.FindObjectsOfType<GameLevelManager>()[0].transform;
             foreach (float x in new[] { 20f, 8f, -3f })
             {

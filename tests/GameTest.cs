@@ -31,6 +31,13 @@ public abstract class GameTest : IDisposable
         Assert.Empty(thrown);
     }
 
+    /// <summary>Level 1 as the example builds it, plus the given objects built with the scene, as
+    /// the editor holds them: GameLevelManager's Awake then hands each to its checkpoint.</summary>
+    public static void Level1With(Action extra)
+    {
+        Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); extra(); });
+    }
+
     protected static GameObject Find(string name)
         => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 

@@ -28,7 +28,7 @@ public static class RescuesScene
     public static Rescue Load(Func<Rescue> build)
     {
         Rescue made = null;
-        Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); made = build(); });
+        GameTest.Level1With(() => made = build());
         Program.StartGame();
         return made;
     }

@@ -8,12 +8,6 @@ using UnityEngine;
 /// </summary>
 public static class TrapsScene
 {
-    /// <summary>Level 1 as the example builds it, plus the given objects.</summary>
-    public static void Level1With(Action extra)
-    {
-        Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); extra(); });
-    }
-
     /// <summary>An object with a box collider, an animator, a sprite and the script T.</summary>
     public static T Trap<T>(float x, float y, float w = 1, float h = 1, bool trigger = true,
         int layer = Scenes.Trap, Transform parent = null) where T : Component
