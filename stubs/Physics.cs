@@ -17,15 +17,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => Array.IndexOf(Physics2D.layerNames, name);
-        public static string LayerToName(int layer) => Physics2D.layerNames[layer] ?? "";
-        public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
-    }
-
-    public struct Bounds
-    {
-        public Vector2 min, max;
-        public Vector3 center => (min + max) / 2;
-        public Vector3 size => max - min;
     }
 
     public abstract class Collider2D : Behaviour
@@ -33,7 +24,6 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
-        public Bounds bounds { get { Box(out Vector2 min, out Vector2 max); return new Bounds { min = min, max = max }; } }
         internal virtual bool IsCircle => false;
         internal abstract void Box(out Vector2 min, out Vector2 max);
         internal Vector2 Center => transform.TransformPoint(offset);
@@ -77,7 +67,6 @@ namespace UnityEngine
         public float gravityScale = 1, mass = 1;
         public bool simulated = true;
         public Vector2 position { get => transform.position; set => transform.position = value; }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
@@ -105,28 +94,18 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
         public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
-    public struct ContactPoint2D
-    {
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-    }
-
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Vector2 relativeVelocity { get; internal set; }
-        public ContactPoint2D[] contacts { get; internal set; }
     }
 
     public static class Physics2D
@@ -181,7 +160,7 @@ namespace UnityEngine
                 {
                     if (t.Value == 0 && !queriesStartInColliders) continue;
                     Vector2 p = origin + dir * t.Value;
-                    hits.Add(new RaycastHit2D { collider = c, distance = t.Value, point = p, normal = -dir });
+                    hits.Add(new RaycastHit2D { collider = c, distance = t.Value, point = p });
                 }
             }
             return hits.OrderBy(h => h.distance).ToArray();
@@ -354,16 +333,7 @@ namespace UnityEngine
             Deliver(b, "OnCollision" + phase, MakeCollision(b, a));
         }
 
-        static Collision2D MakeCollision(Collider2D self, Collider2D other)
-        {
-            Vector2 point = (self.Center + other.Center) / 2;
-            Vector2 va = self.attachedRigidbody?.velocity ?? Vector2.zero, vb = other.attachedRigidbody?.velocity ?? Vector2.zero;
-            return new Collision2D
-            {
-                collider = other, otherCollider = self, relativeVelocity = vb - va,
-                contacts = new[] { new ContactPoint2D { point = point, normal = (self.Center - other.Center).normalized } }
-            };
-        }
+        static Collision2D MakeCollision(Collider2D self, Collider2D other) => new Collision2D { collider = other };
 
         static void Deliver(Collider2D to, string message, object arg)
         {

@@ -20,7 +20,6 @@ namespace UnityEngine
         /// <summary>Stand-in's own switch: Debug.Log goes to the console only when set.</summary>
         public static bool showLog;
         public static void Log(object message) { if (showLog) Console.WriteLine(message); }
-        public static void LogWarning(object message) { if (showLog) Console.WriteLine(message); }
         public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default) { }
     }
@@ -68,7 +67,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Values[key] = value.ToString();
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static void Save()
         {
@@ -117,15 +115,12 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = Vector2.one;
-        public bool flipX, flipY;
     }
 
     public class LineRenderer : Renderer
     {
-        Vector3[] points = new Vector3[2];
-        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
+        readonly Vector3[] points = new Vector3[2];
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class Animator : Behaviour
@@ -135,8 +130,6 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) ? (float)v : 0;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
     }
 
     public class Camera : Behaviour
@@ -159,8 +152,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake;
-        public float volume = 1;
+        public bool loop, mute;
         /// <summary>Stand-in's record of the one-shot clips played, newest last.</summary>
         [NonSerialized] public readonly List<AudioClip> played = new List<AudioClip>();
         public bool isPlaying { get; private set; }
