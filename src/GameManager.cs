@@ -197,9 +197,7 @@ public class GameManager : SingletonNotDeleted<GameManager>
                 break;
             //state MenuLevel
             case GameStatus.MenuLevel:
-                // MenuLevel enters the same state object as Loading, so GameStateMenuLevel events
-                // are never raised from here.
-                stateMachine.ChangeState(GameStateLoading.instance);
+                stateMachine.ChangeState(GameStateMenuLevel.instance);
                 break;
             //state Option
             case GameStatus.Option:

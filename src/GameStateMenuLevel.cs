@@ -2,8 +2,7 @@ using UnityEngine;
 using StateStuff;
 
 /// <summary>
-/// Singleton state for the level menu; ChangeGameStatus never selects it, so its events only fire
-/// if it is passed to the state machine elsewhere.
+/// Singleton state for the level menu, entered by ChangeGameStatus(MenuLevel).
 /// </summary>
 public class GameStateMenuLevel : State<GameManager>
 {

@@ -65,8 +65,11 @@ public class GameFlowTests : GameTest
     [Fact]
     public void GameStatus()
     {
+        int pauses = 0, playingExits = 0, loadings = 0, menuLevels = 0;
+        GameStateLoading.enterState += () => loadings++;
+        GameStateMenuLevel.enterState += () => menuLevels++;
         Program.StartGame();
-        int pauses = 0, playingExits = 0;
+        Assert.Equal((1, 1), (loadings, menuLevels));
         GameStatePause.enterState += () => pauses++;
         GameStatePlaying.exitState += () => playingExits++;
         Rigidbody2D body = Hero.GetComponent<Rigidbody2D>();
