@@ -21,15 +21,10 @@ public class CheckPointShowTutorial : MonoBehaviourSample
         }
         else
         {
-            // The ID is marked as seen on load, not on entry, so leaving before reaching the
-            // trigger still counts it as shown.
+            // The ID is marked as seen when its panel is shown, not on load.
             if (PlayerPrefs.GetInt(nameIDTutorial, 0) == 1)
             {
                 boxCollider.enabled = false;
-            }
-            else
-            {
-                PlayerPrefs.SetInt(nameIDTutorial, 1);
             }
         }
     }
@@ -43,6 +38,10 @@ public class CheckPointShowTutorial : MonoBehaviourSample
                 if (tutorialShow != null)
                 {
                     Singleton<DisplayGameLevelManager>.instance.displayTutorialManager.ShowDisplayTutorial(tutorialShow);
+                    if (!string.IsNullOrEmpty(nameIDTutorial))
+                    {
+                        PlayerPrefs.SetInt(nameIDTutorial, 1);
+                    }
                 }
                 // Disabled even when no panel is assigned, so it fires at most once per load.
                 boxCollider.enabled = false;

@@ -128,6 +128,7 @@ public class ScreensTests : GameTest
     {
         Program.StartGame();
         TutorialZone(3, "boss");
+        TutorialZone(20, "far");
         DisplayTutorialMapBoss panel = Display.displayTutorialManager.GetComponentInChildren<DisplayTutorialMapBoss>();
         Assert.True(Host.RunUntil(() => { Touch.Hold(500, 1); return Status == GameManager.GameStatus.Tutorial; }, 100));
         Assert.Equal((1f, 1f), (Alpha(panel), Alpha(Display.displayTutorialManager)));
@@ -143,9 +144,14 @@ public class ScreensTests : GameTest
 
         Program.StartGame();
         TutorialZone(3, "boss");
+        TutorialZone(20, "far");
         Touch.Hold(500, 60);
         Assert.True(Hero.position.x > 4);
         Assert.Equal(GameManager.GameStatus.Playing, Status);
+        // The zone at x 20, never reached before the quit, still shows.
+        Touch.Hold(500, 200);
+        Assert.Equal(GameManager.GameStatus.Tutorial, Status);
+        Assert.True(Hero.position.x > 19);
     }
 
     [Fact]
