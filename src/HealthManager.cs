@@ -19,8 +19,8 @@ public class HealthManager : MonoBehaviourSample
         {
             hpCurrent = hpMax;
         }
-        // When nothing is left, the bar hides itself; a later call after a reset does not show it
-        // again.
+        // Shown while time is left; when nothing is left, the bar hides itself.
+        gameObject.SetActive(true);
         if(hpMax - hpCurrent <= 0)
         {
             hpCurrent = 0;

@@ -183,6 +183,7 @@ public class RescuesTests : GameTest
         Assert.False(rescue.script.GetComponent<Animator>().GetBool("isDie"));
 
         Begin(rescue);
+        Assert.True(rescue.countdown.gameObject.activeSelf);
         Shoot();
         Assert.True(rescue.script.gameObject.activeSelf);
         Shoot();
