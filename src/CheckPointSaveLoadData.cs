@@ -69,9 +69,8 @@ public class CheckPointSaveLoadData : MonoBehaviourSample
                     // With no listener the finish always counts as a win.
                     if (eventConditionsFinishGame != null)
                     {
-                        // With several listeners, only the return value of the last one invoked
-                        // decides the result.
-                        if (eventConditionsFinishGame())
+                        // With several listeners, every one of them must return true.
+                        if (System.Array.TrueForAll(eventConditionsFinishGame.GetInvocationList(), condition => ((ConditionsFinishGame)condition)()))
                         {
                             Singleton<GameLevelManager>.instance.GameFinish();
                         }

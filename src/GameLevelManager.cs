@@ -269,6 +269,8 @@ public class GameLevelManager : Singleton<GameLevelManager>
     }
     public void GameOver()
     {
+        Singleton<DisplayGameLevelManager>.instance.displayPropertyPlayer.OffDisplayPropertyPlayer();
+        Singleton<DisplayGameLevelManager>.instance.controlPlayer.OffDisplayControlPlayer();
         Singleton<DisplayGameLevelManager>.instance.displayGameResult.ShowDisplayGameOver();
         Singleton<SoundManager>.instance.PlaySoundBG(null);
         Singleton<SoundManager>.instance.PlaySFX(acHappyGameOver);

@@ -52,9 +52,9 @@ public class LevelProperty
     //update
     public void UpdateReward(int _point, int _star)
     {
-        // Stars are taken only with a strictly higher score; a tie or a lower score with more
-        // stars changes nothing.
-        if(_point > point)
+        // Stars are taken with a strictly higher score or on the first clear (no star yet); a tie
+        // or a lower score with more stars changes nothing.
+        if(_point > point || star == 0)
         {
             point = _point;
             star = _star;

@@ -185,9 +185,11 @@ public class FlowTests : GameTest
     {
         Program.StartGame();
         CheckPointSaveLoadData.eventConditionsFinishGame += () => false;
+        CheckPointSaveLoadData.eventConditionsFinishGame += () => true;
         Assert.True(WalkTo(31));
         Assert.Equal(GameManager.GameStatus.Result, GameManager.gameStatus);
         Assert.Equal((1f, 0f), (Alpha("GameOver"), Alpha("GameFinish")));
+        Assert.Equal((0f, 0f), (Alpha("DisplayPropertyPlayer"), Alpha("ControlPlayer")));
         Assert.Equal(11, Game.GetGold());
         Assert.Equal(0, Game.GetStarLevelProperty(1));
         Assert.False(NextShown("GameOver"));
@@ -199,6 +201,7 @@ public class FlowTests : GameTest
         Program.StartGame();
         AddLevel2();
         Assert.True(WalkTo(31));
+        Assert.Equal(1, Game.GetStarLevelProperty(1)); // a first clear with 0 points
         Find("GameFinish").SendMessage("EventButtonNextLevel");
         WaitLevelLoaded("Level 2");
         Assert.Equal("LEVEL 2", TextOf("DisplayPlayLevelGame", "Level"));
