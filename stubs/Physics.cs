@@ -1,7 +1,7 @@
 // Stand-in for Unity (UnityEngine): plain geometric 2D physics. Boxes are taken by their
 // axis-aligned bounds, circles as circles. Each step moves bodies by their velocity; Dynamic bodies
-// get gravity and stop against solid colliders. Touching pairs then get the trigger and collision
-// messages. No solver, no friction, no rotation of bodies.
+// get gravity, stop against solid colliders and are lifted out of one they sank into. Touching
+// pairs then get the trigger and collision messages. No solver, no friction, no rotation of bodies.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -241,6 +241,7 @@ namespace UnityEngine
                         body.velocity = new Vector2(Mathf.MoveTowards(body.velocity.x, 0, slow), body.velocity.y);
                     }
                     KeepJoints(body);
+                    PushUp(body);
                 }
                 else body.transform.position += (Vector3)(body.velocity * dt);
             }
@@ -274,6 +275,24 @@ namespace UnityEngine
                     pushed = -push * Math.Sign(delta);
                 }
             return pushed;
+        }
+
+        /// <summary>A body sunk into the top of a solid (moved there by its transform or a joint, or the
+        /// solid rose under it) is lifted onto it, when that is its smallest way out. Never sideways:
+        /// boxes are taken by their bounds, so that would make a wall of a tilted plank.</summary>
+        static void PushUp(Rigidbody2D body)
+        {
+            foreach (Collider2D own in Solid(body, true).ToList())
+                foreach (Collider2D other in Solid(body, false).ToList())
+                {
+                    if (Ignored(own, other) || Overlap(own, other) <= 1e-3f) continue;
+                    own.Box(out Vector2 amin, out Vector2 amax);
+                    other.Box(out Vector2 bmin, out Vector2 bmax);
+                    float up = bmax.y - amin.y;
+                    if (up > Math.Min(Math.Min(amax.x - bmin.x, bmax.x - amin.x), amax.y - bmin.y)) continue;
+                    body.transform.position += new Vector3(0, up, 0);
+                    if (body.velocity.y < 0) body.velocity = new Vector2(body.velocity.x, 0);
+                }
         }
 
         static void KeepJoints(Rigidbody2D body)

@@ -98,6 +98,12 @@ public class HeroTests : GameTest
         Vector2 anchor = new Vector2(5.5f, start.y + 0.6f + (5.2f - start.x) * 0.3f);
         Assert.True(Vector2.Distance(Hero.position, anchor) < 0.5f);
         Assert.Equal(PlayerManager.PlayerState.Jump, State);
+
+        // Pulled down to the floor, the hero ends standing on it.
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle, 300));
+        Touch.Swipe(-100, -30);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle, 300));
+        Assert.Equal(0.8f, Hero.position.y, 2);
     }
 
     [Fact]

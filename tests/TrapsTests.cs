@@ -340,6 +340,7 @@ public class TrapsTests : GameTest
         Assert.Equal(0.1f, At(activated).y);
         Put(20);
         Assert.True(At(gate).y > 0.5f);
+        Assert.Equal(At(gate).y + 0.9f, Hero.position.y, 2); // rides up on its top
         Put(27);
         Assert.True(At(activated).y > 0.5f);
     }
