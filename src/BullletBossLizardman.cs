@@ -28,9 +28,8 @@ public class BullletBossLizardman : BulletEnemyManager
         {
             transform.Translate(directionMove * Time.fixedDeltaTime * speedMove);
 
-            // Compares squared distance with lengthMax, so the bullet is removed after about
-            // sqrt(lengthMax) units; with 10 that is about 3.16.
-            if (Vector2.SqrMagnitude((Vector2)transform.position-localEntry)> lengthMax)
+            // Squared distance against lengthMax squared: removed once it has flown lengthMax.
+            if (Vector2.SqrMagnitude((Vector2)transform.position-localEntry)> lengthMax*lengthMax)
             {
                 BulletDestroy();
             }

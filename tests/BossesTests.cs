@@ -58,7 +58,7 @@ public class BossesTests : GameTest
 
     static BossLizardman PlaceLizardman(float timeBossAppear = 60) => Place<BossLizardman, CheckPointMapBoss>(8, 1, new object[] {
         "hP", 20f, "damageCollision", 10f, "damageAttackHand", 10f, "damageBullet", 10f, "speedBullet", 8f,
-        "objBulletBossLizardman", Prefab<BullletBossLizardman>(Scenes.Enemy, true, RigidbodyType2D.Kinematic, "lengthMax", 30f),
+        "objBulletBossLizardman", Prefab<BullletBossLizardman>(Scenes.Enemy, true),
         "tfPointAttackBullet", At(-0.9f, 0.3f), "timeBossAppear", timeBossAppear, "tfPointCheckForward", At(-0.75f, 0),
         "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
 
@@ -72,7 +72,10 @@ public class BossesTests : GameTest
             new Clip(State.Attack, "Attack", 2, "EventAnimationAttackRange", "EventAnimationEndAttackRange"),
             new Clip(State.Attack, "isHide", 1, "EventAnimationEndBossHide", "EventAnimationEndBossShow"));
         Summon(boss);
+        // A hero 4.9 units off, inside its 5-unit range, is hit by its shot before it walks up.
+        Hero.position = new Vector2(boss.transform.position.x - 4.9f, 0.8f);
         Fight(() => HeroHp < 100);
+        Assert.Equal(8, boss.transform.position.x);
         KillWithSilk(boss);
     }
 
