@@ -172,6 +172,7 @@ public static class Scenes
         Add<PlayerCheckPointManager>(hero);
 
         GameObject silk = Make("SpiderSilk", manager.transform, 0, 0, Player);
+        silk.tag = "Bullet";
         Add<CircleCollider2D>(silk).Set("isTrigger", true).radius = 0.2f;
         Body(silk, RigidbodyType2D.Kinematic, 0);
         Add<LineRenderer>(silk);

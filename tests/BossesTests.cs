@@ -196,7 +196,6 @@ public class BossesTests : GameTest
     public void SandMan()
     {
         Program.StartGame();
-        Players.spiderSilk.gameObject.tag = "Bullet";
         GameObject saw = Clips(Prefab<TrapSandSaw>(Scenes.Trap, true),
             new Clip(null, "isAppear", 1, (Action<GameObject>)(g => g.GetComponent<BoxCollider2D>().enabled = true), "DestroyGameObj"));
         GameObject ball = Clips(Prefab<TrapCircleSand>(Scenes.Trap, false), new Clip(null, "isAppear", 1, "DestroyObj"));
