@@ -132,9 +132,8 @@ public class BossSandMan : BossManager
         base.FixedUpdate();
         if(GameManager.gameStatus  == GameManager.GameStatus.Playing  && bossState!= BossState.Die)
         {
-            // This test is true for every state, so the appear timer also runs while hidden or
-            // disappearing.
-            if((bossState  != BossState.Hide || bossState !=BossState.Disappear)) 
+            // The appear timer stands still while hidden or disappearing.
+            if((bossState  != BossState.Hide && bossState !=BossState.Disappear)) 
             {
                 timeAppearCurrent += Time.fixedDeltaTime;
                 if(timeAppearCurrent > timeAppear)

@@ -196,20 +196,38 @@ public class BossesTests : GameTest
     public void SandMan()
     {
         Program.StartGame();
+        BossSandMan boss = PlaceSandMan(60);
+        Summon(boss);
+        Fight(() => HeroHp < 100);
+        KillWithSilk(boss);
+    }
+
+    /// <summary>The Sand Man leaves when its time is up; its clock stands still while it disappears.</summary>
+    [Fact]
+    public void SandManLeaves()
+    {
+        Program.StartGame();
+        BossSandMan boss = PlaceSandMan(2);
+        Summon(boss);
+        Fight(() => boss.bossState == State.Disappear, 200);
+        Host.Frames(10);
+        Assert.Equal(0, boss.Get<float>("timeAppearCurrent"));
+    }
+
+    static BossSandMan PlaceSandMan(float timeAppear)
+    {
         GameObject saw = Clips(Prefab<TrapSandSaw>(Scenes.Trap, true),
             new Clip(null, "isAppear", 1, (Action<GameObject>)(g => g.GetComponent<BoxCollider2D>().enabled = true), "DestroyGameObj"));
         GameObject ball = Clips(Prefab<TrapCircleSand>(Scenes.Trap, false), new Clip(null, "isAppear", 1, "DestroyObj"));
         BossSandMan boss = Place<BossSandMan, CheckPointMapBoss>(9, 1, new object[] {
-            "Hp", 20f, "damageCollision", 10f, "damageTrapSandman", 10f, "speedMoveTrapSandman", 4f, "timeAppear", 60f,
+            "Hp", 20f, "damageCollision", 10f, "damageTrapSandman", 10f, "speedMoveTrapSandman", 4f, "timeAppear", timeAppear,
             "objTrapSandSaw", saw, "tfpointAttackStomping", At(-1, -0.7f), "limitTimeAttack", new Vector2(1, 2),
             "objTrapCircleSand", ball, "tfpointAttackCircleSand", At(-1.2f, -0.5f), "damageCircleSand", 10f,
             "speedMovecircleSand", 4f, "distanceTrapCircleMove", 8f }, 2, "bossManager", "tfPointAppear", new Vector3(9, 1));
         Clips(boss.gameObject, Appear,
             new Clip(State.Attack, "isAttackI", 1, "EventAnimationEndAttackI"),
             new Clip(State.Attack, "isAttackII", 1, "EventAnimationEndAttackII"));
-        Summon(boss);
-        Fight(() => HeroHp < 100);
-        KillWithSilk(boss);
+        return boss;
     }
 
     /// <summary>Rules every boss shares: only silk hurts it, it leaves when its time is up, and
