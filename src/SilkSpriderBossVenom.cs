@@ -141,11 +141,15 @@ public class SilkSpriderBossVenom : MonoBehaviourSample
                         }    
                     }    
                     // The lifetime counts only after the outward flight ends, and it ends a pull
-                    // that never reaches the hand.
+                    // that never reaches the hand, giving the player control back as the bite does.
                     timeExisSilkCurrent += Time.fixedDeltaTime;
 
                     if(timeExisSilkCurrent > timeExisSilk)
                     {
+                        if (isLockPlayer)
+                        {
+                            Singleton<PlayerManager>.instance.PlayerEndLoseControl();
+                        }
                         EndSpiderSilk();
                     }    
                 }    

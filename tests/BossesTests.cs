@@ -108,21 +108,7 @@ public class BossesTests : GameTest
     public void Venom()
     {
         Program.StartGame();
-        BossVenom boss = Place<BossVenom, CheckPointMapBoss>(8, 1, new object[] {
-            "hP", 20f, "timeBossAppear", 60f, "speedMove", 2f, "tfPointCheckForward", At(-0.75f, 0),
-            "objBullet", Prefab<BulletBossVenom>(Scenes.Enemy, true), "tfPointAttackBullet", At(-0.9f, 0.3f),
-            "speedMoveBullet", 8f, "damageBullet", 10f, "speedMoveSilkDragDrop", 6f, "tfPointHandSilkDragDrop", At(-0.9f, 0.3f),
-            "damageAttackNear", 7f, "damageAttackNearSilkDrop", 12f,
-            "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
-        Host.Build(() =>
-        {
-            GameObject web = Scenes.Make("SilkVenom");
-            Scenes.Add<LineRenderer>(web);
-            boss.Set("silkSpriderBossVenom", Scenes.Add<SilkSpriderBossVenom>(web).Set("bossVenom", boss));
-        });
-        Clips(boss.gameObject, Appear,
-            new Clip(State.Attack, "Attack", 1, "EventAnimationAttackNearDamage", "EventAnimationEndAttackNear"),
-            new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"));
+        BossVenom boss = PlaceVenom(5);
         Summon(boss);
         // The hero steps up to its face (within the 1 unit where it bites) and is bitten: 7 HP.
         Hero.position = new Vector2(7.2f, 0.8f);
@@ -135,6 +121,40 @@ public class BossesTests : GameTest
         Assert.Equal(hp - 12, HeroHp);
         Assert.InRange(Hero.position.x, caught + 1, boss.transform.position.x - 0.7f);
         KillWithSilk(boss);
+    }
+
+    /// <summary>A web whose time runs out before the bite lets the hero go: no bite, and control is back.</summary>
+    [Fact]
+    public void VenomWebTimesOut()
+    {
+        Program.StartGame();
+        BossVenom boss = PlaceVenom(0.3f);
+        Summon(boss);
+        Fight(() => Players.playerState == PlayerManager.PlayerState.LoseControl);
+        float hp = HeroHp;
+        Fight(() => boss.bossState != State.Attack);
+        Assert.Equal(hp, HeroHp);
+        Assert.NotEqual(PlayerManager.PlayerState.LoseControl, Players.playerState);
+    }
+
+    static BossVenom PlaceVenom(float timeExisSilk)
+    {
+        BossVenom boss = Place<BossVenom, CheckPointMapBoss>(8, 1, new object[] {
+            "hP", 20f, "timeBossAppear", 60f, "speedMove", 2f, "tfPointCheckForward", At(-0.75f, 0),
+            "objBullet", Prefab<BulletBossVenom>(Scenes.Enemy, true), "tfPointAttackBullet", At(-0.9f, 0.3f),
+            "speedMoveBullet", 8f, "damageBullet", 10f, "speedMoveSilkDragDrop", 6f, "tfPointHandSilkDragDrop", At(-0.9f, 0.3f),
+            "damageAttackNear", 7f, "damageAttackNearSilkDrop", 12f,
+            "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
+        Host.Build(() =>
+        {
+            GameObject web = Scenes.Make("SilkVenom");
+            Scenes.Add<LineRenderer>(web);
+            boss.Set("silkSpriderBossVenom", Scenes.Add<SilkSpriderBossVenom>(web).Set("bossVenom", boss).Set("timeExisSilk", timeExisSilk));
+        });
+        Clips(boss.gameObject, Appear,
+            new Clip(State.Attack, "Attack", 1, "EventAnimationAttackNearDamage", "EventAnimationEndAttackNear"),
+            new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"));
+        return boss;
     }
 
     [Fact]
