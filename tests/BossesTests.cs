@@ -58,7 +58,7 @@ public class BossesTests : GameTest
 
     static BossLizardman PlaceLizardman(float timeBossAppear = 60) => Place<BossLizardman, CheckPointMapBoss>(8, 1, new object[] {
         "hP", 20f, "damageCollision", 10f, "damageAttackHand", 10f, "damageBullet", 10f, "speedBullet", 8f,
-        "objBulletBossLizardman", Prefab<BullletBossLizardman>(Scenes.Enemy, true, RigidbodyType2D.Kinematic, "lengthMax", 30f),
+        "objBulletBossLizardman", Prefab<BullletBossLizardman>(Scenes.Enemy, true),
         "tfPointAttackBullet", At(-0.9f, 0.3f), "timeBossAppear", timeBossAppear, "tfPointCheckForward", At(-0.75f, 0),
         "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
 
@@ -72,7 +72,10 @@ public class BossesTests : GameTest
             new Clip(State.Attack, "Attack", 2, "EventAnimationAttackRange", "EventAnimationEndAttackRange"),
             new Clip(State.Attack, "isHide", 1, "EventAnimationEndBossHide", "EventAnimationEndBossShow"));
         Summon(boss);
+        // A hero 4.9 units off, inside its 5-unit range, is hit by its shot before it walks up.
+        Hero.position = new Vector2(boss.transform.position.x - 4.9f, 0.8f);
         Fight(() => HeroHp < 100);
+        Assert.Equal(8, boss.transform.position.x);
         KillWithSilk(boss);
     }
 
@@ -105,21 +108,7 @@ public class BossesTests : GameTest
     public void Venom()
     {
         Program.StartGame();
-        BossVenom boss = Place<BossVenom, CheckPointMapBoss>(8, 1, new object[] {
-            "hP", 20f, "timeBossAppear", 60f, "speedMove", 2f, "tfPointCheckForward", At(-0.75f, 0),
-            "objBullet", Prefab<BulletBossVenom>(Scenes.Enemy, true), "tfPointAttackBullet", At(-0.9f, 0.3f),
-            "speedMoveBullet", 8f, "damageBullet", 10f, "speedMoveSilkDragDrop", 6f, "tfPointHandSilkDragDrop", At(-0.9f, 0.3f),
-            "damageAttackNear", 7f, "damageAttackNearSilkDrop", 12f,
-            "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
-        Host.Build(() =>
-        {
-            GameObject web = Scenes.Make("SilkVenom");
-            Scenes.Add<LineRenderer>(web);
-            boss.Set("silkSpriderBossVenom", Scenes.Add<SilkSpriderBossVenom>(web).Set("bossVenom", boss));
-        });
-        Clips(boss.gameObject, Appear,
-            new Clip(State.Attack, "Attack", 1, "EventAnimationAttackNearDamage", "EventAnimationEndAttackNear"),
-            new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"));
+        BossVenom boss = PlaceVenom(5);
         Summon(boss);
         // The hero steps up to its face (within the 1 unit where it bites) and is bitten: 7 HP.
         Hero.position = new Vector2(7.2f, 0.8f);
@@ -132,6 +121,40 @@ public class BossesTests : GameTest
         Assert.Equal(hp - 12, HeroHp);
         Assert.InRange(Hero.position.x, caught + 1, boss.transform.position.x - 0.7f);
         KillWithSilk(boss);
+    }
+
+    /// <summary>A web whose time runs out before the bite lets the hero go: no bite, and control is back.</summary>
+    [Fact]
+    public void VenomWebTimesOut()
+    {
+        Program.StartGame();
+        BossVenom boss = PlaceVenom(0.3f);
+        Summon(boss);
+        Fight(() => Players.playerState == PlayerManager.PlayerState.LoseControl);
+        float hp = HeroHp;
+        Fight(() => boss.bossState != State.Attack);
+        Assert.Equal(hp, HeroHp);
+        Assert.NotEqual(PlayerManager.PlayerState.LoseControl, Players.playerState);
+    }
+
+    static BossVenom PlaceVenom(float timeExisSilk)
+    {
+        BossVenom boss = Place<BossVenom, CheckPointMapBoss>(8, 1, new object[] {
+            "hP", 20f, "timeBossAppear", 60f, "speedMove", 2f, "tfPointCheckForward", At(-0.75f, 0),
+            "objBullet", Prefab<BulletBossVenom>(Scenes.Enemy, true), "tfPointAttackBullet", At(-0.9f, 0.3f),
+            "speedMoveBullet", 8f, "damageBullet", 10f, "speedMoveSilkDragDrop", 6f, "tfPointHandSilkDragDrop", At(-0.9f, 0.3f),
+            "damageAttackNear", 7f, "damageAttackNearSilkDrop", 12f,
+            "tfPointCheckHead", At(0, 1.05f), "tfPointCheckLeg", At(0, -1.05f) }, 2, "bossManager", "tfPointAppear", new Vector3(8, 1));
+        Host.Build(() =>
+        {
+            GameObject web = Scenes.Make("SilkVenom");
+            Scenes.Add<LineRenderer>(web);
+            boss.Set("silkSpriderBossVenom", Scenes.Add<SilkSpriderBossVenom>(web).Set("bossVenom", boss).Set("timeExisSilk", timeExisSilk));
+        });
+        Clips(boss.gameObject, Appear,
+            new Clip(State.Attack, "Attack", 1, "EventAnimationAttackNearDamage", "EventAnimationEndAttackNear"),
+            new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"));
+        return boss;
     }
 
     [Fact]
@@ -193,21 +216,38 @@ public class BossesTests : GameTest
     public void SandMan()
     {
         Program.StartGame();
-        Players.spiderSilk.gameObject.tag = "Bullet";
+        BossSandMan boss = PlaceSandMan(60);
+        Summon(boss);
+        Fight(() => HeroHp < 100);
+        KillWithSilk(boss);
+    }
+
+    /// <summary>The Sand Man leaves when its time is up; its clock stands still while it disappears.</summary>
+    [Fact]
+    public void SandManLeaves()
+    {
+        Program.StartGame();
+        BossSandMan boss = PlaceSandMan(2);
+        Summon(boss);
+        Fight(() => boss.bossState == State.Disappear, 200);
+        Host.Frames(10);
+        Assert.Equal(0, boss.Get<float>("timeAppearCurrent"));
+    }
+
+    static BossSandMan PlaceSandMan(float timeAppear)
+    {
         GameObject saw = Clips(Prefab<TrapSandSaw>(Scenes.Trap, true),
             new Clip(null, "isAppear", 1, (Action<GameObject>)(g => g.GetComponent<BoxCollider2D>().enabled = true), "DestroyGameObj"));
         GameObject ball = Clips(Prefab<TrapCircleSand>(Scenes.Trap, false), new Clip(null, "isAppear", 1, "DestroyObj"));
         BossSandMan boss = Place<BossSandMan, CheckPointMapBoss>(9, 1, new object[] {
-            "Hp", 20f, "damageCollision", 10f, "damageTrapSandman", 10f, "speedMoveTrapSandman", 4f, "timeAppear", 60f,
+            "Hp", 20f, "damageCollision", 10f, "damageTrapSandman", 10f, "speedMoveTrapSandman", 4f, "timeAppear", timeAppear,
             "objTrapSandSaw", saw, "tfpointAttackStomping", At(-1, -0.7f), "limitTimeAttack", new Vector2(1, 2),
             "objTrapCircleSand", ball, "tfpointAttackCircleSand", At(-1.2f, -0.5f), "damageCircleSand", 10f,
             "speedMovecircleSand", 4f, "distanceTrapCircleMove", 8f }, 2, "bossManager", "tfPointAppear", new Vector3(9, 1));
         Clips(boss.gameObject, Appear,
             new Clip(State.Attack, "isAttackI", 1, "EventAnimationEndAttackI"),
             new Clip(State.Attack, "isAttackII", 1, "EventAnimationEndAttackII"));
-        Summon(boss);
-        Fight(() => HeroHp < 100);
-        KillWithSilk(boss);
+        return boss;
     }
 
     /// <summary>Rules every boss shares: only silk hurts it, it leaves when its time is up, and
