@@ -50,9 +50,9 @@ public class BulletEnemyManager : MonoBehaviourSample {
             Destroy(base.gameObject);
         }
 
-        // Floor and trap colliders stop the bullet only when they are triggers themselves.
+        // Solid floor and trap colliders stop the bullet; trigger ones let it through.
         if (collision.gameObject.layer == LayerManager.instance.iLayerFloor || collision.gameObject.layer == LayerManager.instance.iLayerTrap) {
-            if (collision.isTrigger) {
+            if (!collision.isTrigger) {
                 BulletDestroy();
             }
         }

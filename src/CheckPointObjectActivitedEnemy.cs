@@ -1,16 +1,17 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class CheckPointObjectActivitedEnemy : MonoBehaviour {
+public class CheckPointObjectActivitedEnemy : MonoBehaviour, IObjectLoadPointSave {
     #region[Propeties]
     [SerializeField]
     private List<GameObject> listObjectActivited;
     #endregion
 
     /// <summary>
-    /// At start each listed object learns it waits on a checkpoint, holding it until triggered.
+    /// In Awake, before any Start runs, each listed object learns it waits on a checkpoint,
+    /// holding it until triggered.
     /// </summary>
-    private void Start() {
+    private void Awake() {
         foreach (GameObject obj in listObjectActivited) {
             if (obj != null) {
                 // Null entries and objects without the interface are skipped.
@@ -19,6 +20,10 @@ public class CheckPointObjectActivitedEnemy : MonoBehaviour {
                 }
             }
         }
+    }
+
+    public void ResetObject() {
+        gameObject.SetActive(true);
     }
 
     private void OnTriggerEnter2D(Collider2D collision) {
@@ -33,7 +38,8 @@ public class CheckPointObjectActivitedEnemy : MonoBehaviour {
                     }
                 }
 
-                // Disabled after the first pass so the wake-up fires once.
+                // Disabled after the first pass so the wake-up fires once; ResetObject turns it
+                // back on.
                 this.gameObject.SetActive(false);
             }
         }

@@ -10,10 +10,10 @@ public class CheckPointObjectActivitedTrap : MonoBehaviour, IObjectLoadPointSave
     private List<GameObject> listObjectActivited;  //danh sach cac vat the duoc kich hoat theo player
 
     /// <summary>
-    /// Traps are told at Start that a checkpoint owns them, so they can wait for ObjectActivited
-    /// instead of running on their own.
+    /// Traps are told in Awake, before any Start runs, that a checkpoint owns them, so they can
+    /// wait for ObjectActivited instead of running on their own.
     /// </summary>
-    private void Start()
+    private void Awake()
     {
         foreach (var item in listObjectActivited)
         {

@@ -45,8 +45,8 @@ public class EnemyMonkey : EnemyManager {
             }
         }
 
-        // Without a checkpoint the monkey swings at once under physics; Start runs after
-        // checkpoint notices, so the flag is already set.
+        // Without a checkpoint the monkey swings at once under physics; checkpoints send their
+        // notices in Awake, before any Start, so the flag is already set.
         if (isActiCheckPoint == false) {
             enemyState = EnemyState.Move;
 			transform.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
@@ -106,8 +106,8 @@ public class EnemyMonkey : EnemyManager {
                     // 90 degrees gives 90.
                     tfRope.localEulerAngles = new Vector3(0, 0, 180 - Mathf.Atan2(vectorTargetSetPointCurrent.y, vectorTargetSetPointCurrent.x) * Mathf.Rad2Deg);
 
-                    // Compares absolute x, so the test assumes the monkey swings at positive x.
-                    if (Mathf.Abs(transform.position.x) - Mathf.Abs(localXLastFrame) < 0f) {
+                    // Moving back left since the last step means the swing peaked.
+                    if (transform.position.x - localXLastFrame < 0f) {
                         // Past the last anchor the swing turns back left.
                         if (transform.position.x > listTfSetPoint[listTfSetPoint.Count - 1].position.x) {
                             isMoveRight = false;
@@ -128,7 +128,7 @@ public class EnemyMonkey : EnemyManager {
                     Vector3 vectorTargetSetPointCurrent = tfSetPointCurrent.position - transform.position;
                     tfRope.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(vectorTargetSetPointCurrent.y, vectorTargetSetPointCurrent.x) * Mathf.Rad2Deg);
 
-                    if (Mathf.Abs(transform.position.x) - Mathf.Abs(localXLastFrame) > 0f) {
+                    if (transform.position.x - localXLastFrame > 0f) {
                         // Before the first anchor the swing turns back right.
                         if (transform.position.x < listTfSetPoint[0].position.x) {
                             isMoveRight = true;

@@ -32,7 +32,7 @@ public class EnemyMoveLandNoAttack : EnemyManager {
     protected override void Start() {
 		base.Start();
 
-        // Without a checkpoint the enemy walks at once; Start runs after checkpoint notices.
+        // Without a checkpoint the enemy walks at once; checkpoints notify in Awake, before Start.
         if (isActiCheckPoint == false) {
             enemyState = EnemyState.Move;
         }

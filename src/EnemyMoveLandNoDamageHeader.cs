@@ -25,8 +25,8 @@ public class EnemyMoveLandNoDamageHeader : EnemyManager
     protected override void Start()
     {
         base.Start();
-        // NotificationPointAcitivited can run before Start; in that case the enemy stays in its
-        // current state until ObjectActivited sets Move.
+        // A checkpoint's NotificationPointAcitivited runs in its Awake, before this Start; the
+        // enemy then stays in its current state until ObjectActivited sets Move.
         if (!isActiCheckPoint)
         {
             enemyState = EnemyState.Move;

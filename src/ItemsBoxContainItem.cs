@@ -25,8 +25,8 @@ public class ItemsBoxContainItem : MonoBehaviourSample ,IObjectDamage
 
     public void ObjectDamage(GameObject objDamage ,float damage, Vector2 directionAttack, float forceAction)
     {
-        // Nothing here blocks repeat hits, so each non-enemy hit spawns another objItems.
-        if (objDamage.layer != Singleton<LayerManager>.instance.iLayerEnemy)
+        // Only the first non-enemy hit breaks the box and spawns objItems.
+        if (objDamage.layer != Singleton<LayerManager>.instance.iLayerEnemy && !animator.GetBool("isBroken"))
         {
             animator.SetBool("isBroken", true);
             Instantiate(objItems, transform.position, Quaternion.identity);

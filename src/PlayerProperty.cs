@@ -147,24 +147,26 @@ public class PlayerProperty : MonoBehaviourSample
     }
 
     /// <summary>
-    /// After removing this source, the rate becomes the smallest remaining value, capped at 1, not
-    /// 1 plus the average that Start uses. With no sources left it becomes 1.
+    /// After removing this source, the rate is worked out from the remaining ones as Start does:
+    /// 0 if any is at -1 or below, else 1 plus their average. With no sources left it becomes 1.
     /// </summary>
     public void StopChangeRateSpeedMove(GameObject objCall)
     {
-        float tempSpeed = 1;
+        float tempSpeed = 0;
         if (listChangeRateSpeed.ContainsKey(objCall))
         {
             listChangeRateSpeed.Remove(objCall);
         }
         foreach (KeyValuePair<GameObject, float> item in listChangeRateSpeed)
         {
-            if (tempSpeed > item.Value )
+            if (item.Value <= -1.0f)
             {
-                tempSpeed = item.Value;
+                rateSpeedCurrent = 0;
+                return;
             }
+            tempSpeed += item.Value;
         }
-        rateSpeedCurrent =  tempSpeed;
+        rateSpeedCurrent = listChangeRateSpeed.Count > 0 ? 1 + tempSpeed / listChangeRateSpeed.Count : 1;
     }
 
     /// <summary>
@@ -215,24 +217,26 @@ public class PlayerProperty : MonoBehaviourSample
     }
 
     /// <summary>
-    /// Same rule as StopChangeRateSpeedMove: the minimum remaining value, capped at 1, or 1 when no
-    /// sources remain.
+    /// Same rule as StopChangeRateSpeedMove: worked out from the remaining sources as Start does,
+    /// or 1 when no sources remain.
     /// </summary>
     public void StopChangeRateJump(GameObject objCall)
     {
-        float tempSpeed = 1;
+        float tempSpeed = 0;
         if (listChangeRateJump.ContainsKey(objCall))
         {
             listChangeRateJump.Remove(objCall);
         }
         foreach (KeyValuePair<GameObject, float> item in listChangeRateJump)
         {
-            if (tempSpeed > item.Value)
+            if (item.Value <= -1.0f)
             {
-                tempSpeed = item.Value;
+                rateJumpCurrent = 0;
+                return;
             }
+            tempSpeed += item.Value;
         }
-        rateJumpCurrent = tempSpeed;
+        rateJumpCurrent = listChangeRateJump.Count > 0 ? 1 + tempSpeed / listChangeRateJump.Count : 1;
     }
 
     /// <summary>

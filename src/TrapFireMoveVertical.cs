@@ -21,8 +21,8 @@ public class TrapFireMoveVertical : TrapManager
     private float forceAction;              //luc dua
 
     /// <summary>
-    /// Set by a checkpoint's Start before this Start runs only if that checkpoint's Start happens
-    /// to run first; a false value means the fire cycles from the level start.
+    /// Set by a checkpoint's Awake, before this Start runs; a false value means the fire cycles
+    /// from the level start.
     /// </summary>
     private bool isActivitedCheckPoint;
 

@@ -28,6 +28,8 @@ public class TrapMoveHorizontal : TrapManager {
     private bool isActivitedCheckPoint;
     private bool isMove;
     private bool isMoveRight;
+    private bool isMoveRightEntry;
+    private Vector2 localEntry;
     #endregion
     #region Built-in Methods
     protected override void Start() {
@@ -41,8 +43,10 @@ public class TrapMoveHorizontal : TrapManager {
             isMoveRight = false;
             transform.position = tfLimitRight.position;
         }
-        // Start runs before any checkpoint notification in the same life, so this normally starts
-        // moving right away.
+        // The snapped position and direction are what a reset returns to.
+        localEntry = transform.position;
+        isMoveRightEntry = isMoveRight;
+        // A checkpoint's notice comes in its Awake, before this Start, so a trap it holds waits.
         if (isActivitedCheckPoint == false) {
             isMove = true;
         }
@@ -61,11 +65,13 @@ public class TrapMoveHorizontal : TrapManager {
     }
 
     /// <summary>
-    /// Once a checkpoint is active the trap waits for ObjectActivited, otherwise it moves at once.
-    /// Position and direction are not restored.
+    /// Back where Start put it, heading the same way; once a checkpoint is active the trap waits
+    /// for ObjectActivited, otherwise it moves at once.
     /// </summary>
     public override void ResetObject() {
         base.ResetObject();
+        transform.position = localEntry;
+        isMoveRight = isMoveRightEntry;
         if (isActivitedCheckPoint == true) {
             isMove = false;
         } else {

@@ -29,6 +29,8 @@ public class TrapMoveVertical : TrapManager {
     private bool isActivitedCheckPoint;
     private bool isMove;
     private bool isMoveUp;
+    private bool isMoveUpEntry;
+    private Vector2 localEntry;
     #endregion
     #region Built-in Methods
     protected override void Start() {
@@ -42,6 +44,9 @@ public class TrapMoveVertical : TrapManager {
             isMoveUp = false;
             transform.position = tfLimitUp.position;
         }
+        // The snapped position and direction are what a reset returns to.
+        localEntry = transform.position;
+        isMoveUpEntry = isMoveUp;
         if (isActivitedCheckPoint == false) {
             isMove = true;
         }
@@ -60,11 +65,13 @@ public class TrapMoveVertical : TrapManager {
     }
 
     /// <summary>
-    /// Once a checkpoint is active the trap waits for ObjectActivited, otherwise it moves at once.
-    /// Position and direction are not restored.
+    /// Back where Start put it, heading the same way; once a checkpoint is active the trap waits
+    /// for ObjectActivited, otherwise it moves at once.
     /// </summary>
     public override void ResetObject() {
         base.ResetObject();
+        transform.position = localEntry;
+        isMoveUp = isMoveUpEntry;
         if (isActivitedCheckPoint == true) {
             isMove = false;
         } else {

@@ -29,6 +29,8 @@ public class TrapMoveVerticalDirection : TrapManager {
     private bool isActivitedCheckPoint;
     private bool isMove;
     private bool isMoveUp;
+    private bool isMoveUpEntry;
+    private Vector2 localEntry;
     #endregion
     #region Built-in Methods
     protected override void Start() {
@@ -42,6 +44,9 @@ public class TrapMoveVerticalDirection : TrapManager {
             isMoveUp = false;
             transform.position = tfLimitUp.position;
         }
+        // The snapped position and direction are what a reset returns to.
+        localEntry = transform.position;
+        isMoveUpEntry = isMoveUp;
         // Orientation has to follow the snap so the first trip already faces the right way.
         DirectionObject();
         if (isActivitedCheckPoint == false) {
@@ -63,6 +68,9 @@ public class TrapMoveVerticalDirection : TrapManager {
 
     public override void ResetObject() {
         base.ResetObject();
+        transform.position = localEntry;
+        isMoveUp = isMoveUpEntry;
+        DirectionObject();
         if (isActivitedCheckPoint == true) {
             isMove = false;
         } else {

@@ -30,9 +30,8 @@ public class TrapRotationCenterPoint : TrapManager {
         base.OnTriggerEnter2D(collision);
         if (PlayerManager.CheckBodyPartPlayerCollision(collision.gameObject) == PlayerManager.BodyParts.Character
             && collision.GetComponent<IObjectDamage>() != null) {
-            // Points from the player toward the centre, so the push is inward unless ObjectDamage
-            // inverts it.
-            var directionAction = (transform.position - collision.transform.position).normalized;
+            // Points from the centre toward the player, so the push is outward.
+            var directionAction = (collision.transform.position - transform.position).normalized;
             collision.GetComponent<IObjectDamage>().ObjectDamage(gameObject, damageColision, directionAction, forcePushOut);
         }
     }

@@ -150,8 +150,8 @@ public class EnemiesTests : GameTest
     [Fact]
     public void Monkey()
     {
-        EnemyMonkey monkey = null;
-        Play(() => monkey = EnemiesScene.Monkey(17, 6, 20, 24, 28));
+        EnemyMonkey monkey = null, left = null;
+        Play(() => { monkey = EnemiesScene.Monkey(17, 6, 20, 24, 28); left = EnemiesScene.Monkey(-13, 6, -10, -6, -2); });
         DistanceJoint2D rope = monkey.GetComponent<DistanceJoint2D>();
         Transform[] anchors = monkey.Get<Transform>("tfSetPoint").Cast<Transform>().ToArray();
 
@@ -159,6 +159,8 @@ public class EnemiesTests : GameTest
         Assert.True(Host.RunUntil(() => rope.connectedBody.transform == anchors[2], 200));
         Assert.True(Host.RunUntil(() => monkey.transform.localScale.x > 0, 300), "turns back left past the last anchor");
         Assert.True(monkey.transform.position.x > 28);
+        Assert.True(Vector2.Distance(monkey.transform.position, left.transform.position + new Vector3(30, 0)) < 0.01f, "swings at x < 0 as at x > 0");
+        Assert.Equal(rope.distance, left.GetComponent<DistanceJoint2D>().distance, 3);
 
         monkey.ObjectDamage(Hero.gameObject, 10, Vector2.zero, 0);
         Assert.False(rope.enabled);
@@ -196,6 +198,14 @@ public class EnemiesTests : GameTest
         Assert.Equal(85, HeroHp);
         Assert.True(HeroBody.velocity.x > 0);
         Assert.True(toward == null);
+
+        HeroScene.Block(-4, 1, 0.5f, 2);
+        shooter.SendMessage("EventAnimationEndAttackBullet");
+        Assert.True(Host.RunUntil(attacking, 200));
+        shooter.SendMessage("EventAnimationAttackBullet");
+        BulletEnemyDirection walled = bullets().Single();
+        Assert.True(Host.RunUntil(() => walled == null, 10), "stopped by the solid wall");
+        Assert.Equal(85, HeroHp);
     }
 
     [Fact]
@@ -204,18 +214,27 @@ public class EnemiesTests : GameTest
         CheckPointObjectActivitedEnemy activator = null;
         EnemyMoveLandNoAttack walker = null;
         EnemyNoMoveAndAttackBullet shooter = null;
+        EnemyFly flyer = null;
+        TrapMoveHorizontal slider = null;
         Play(() =>
         {
-            activator = Activator(3);
             walker = Walker(8, 5, 11);
             shooter = Shooter(9);
-            activator.Get<System.Collections.Generic.List<GameObject>>("listObjectActivited").AddRange(new[] { walker.gameObject, shooter.gameObject });
+            flyer = EnemiesScene.Flyer(6, 3, new Vector2(6, 3), new Vector2(10, 3));
+            slider = TrapsScene.Trap<TrapMoveHorizontal>(6, 4).Set("speedMove", 5f)
+                .Limits("tfLimitLeft", new Vector2(6, 4), "tfLimitRight", new Vector2(10, 4));
+            // The activators are built after what they hold; their notice still comes before any Start.
+            activator = Activator(3);
+            activator.Get<System.Collections.Generic.List<GameObject>>("listObjectActivited").AddRange(new[] { walker.gameObject, shooter.gameObject, flyer.gameObject });
+            TrapsScene.Activator(3, slider);
         });
         Animator shooting = shooter.GetComponent<Animator>();
         Host.Frames(30);
         Assert.Equal(8, walker.transform.position.x);
         Assert.Equal(EnemyManager.EnemyState.Idle, walker.enemyState);
         Assert.False(shooting.GetBool("isAttack"));
+        Assert.Equal(new Vector3(6, 3), flyer.transform.position);
+        Assert.Equal(new Vector3(6, 4), slider.transform.position);
 
         Press(500);
         Assert.True(Host.RunUntil(() => !activator.gameObject.activeSelf, 100));
@@ -224,6 +243,20 @@ public class EnemiesTests : GameTest
         Host.Frames(10);
         Assert.True(walker.transform.position.x < 8);
         Assert.True(shooting.GetBool("isAttack"));
+        Assert.True(Host.RunUntil(() => slider.transform.position.x == 10 && !flyer.gameObject.activeSelf, 100));
+
+        // After a respawn both wait at their start until the hero crosses again.
+        Players.playerProperty.LossHp(100);
+        Find("GameLose").SendMessage("EventButtonPlay");
+        Assert.True(Host.RunUntil(() => GameManager.gameStatus == GameManager.GameStatus.Playing, 100));
+        Host.Frames(30);
+        Assert.Equal(new Vector3(6, 3), flyer.transform.position);
+        Assert.Equal(new Vector3(6, 4), slider.transform.position);
+        Press(500);
+        Assert.True(Host.RunUntil(() => !activator.gameObject.activeSelf, 100));
+        Release();
+        Host.Frames(10);
+        Assert.True(flyer.transform.position.x > 6 && slider.transform.position.x > 6);
     }
 
     [Fact]

@@ -118,6 +118,9 @@ public class HeroTests : GameTest
         GameObject dropped = Object.FindObjectsOfType<ItemsCoin>().Select(c => c.gameObject).Single(g => g != coin);
         Assert.Equal(box.transform.position, dropped.transform.position);
         Assert.True(Vector2.Distance(Hero.position, new Vector2(0, 0.8f)) < 0.1f);
+        Touch.Swipe(100, 100);
+        Assert.True(Host.RunUntil(() => !Silk.gameObject.activeSelf, 100));
+        Assert.Equal(2, Object.FindObjectsOfType<ItemsCoin>().Length);
 
         EnemyMoveLandNoAttack enemy = Enemy(3, 3, 3).Set("Hp", 30f);
         Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300);
@@ -261,9 +264,13 @@ public class HeroTests : GameTest
         Hero.position = new Vector2(0, 0.8f);
         Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300);
         Block(-3, 1, 2, 2, Scenes.Trap, true).AddComponent<TrapSlowBossVenom>();
+        Block(-5, 1, 4, 2, Scenes.Trap, true).AddComponent<TrapSlowBossVenom>();
         Touch.Hold(-500, 30);
         Assert.Equal((0.8f, 0.8f), (Property.rateSpeedCurrent, Property.rateJumpCurrent));
         Assert.Equal(400f, Property.ForceJumpCurrent().y, 1);
+        Touch.Hold(-500, 60);
+        Assert.InRange(Hero.position.x, -6.6f, -4.4f);
+        Assert.Equal((0.8f, 0.8f), (Property.rateSpeedCurrent, Property.rateJumpCurrent));
         Touch.Hold(-500, 60);
         Assert.Equal((1f, 1f), (Property.rateSpeedCurrent, Property.rateJumpCurrent));
     }

@@ -68,6 +68,9 @@ public class TrapsTests : GameTest
         Assert.False(baby.gameObject.activeSelf);
         Respawn();
         Assert.True(fish.gameObject.activeSelf && baby.gameObject.activeSelf);
+        Assert.Equal((new Vector2(8, 2), new Vector2(-6, 6)), (At(lift), At(shark)));
+        Assert.True(shark.transform.up.y < -0.99f);
+        Assert.True(Host.RunUntil(() => At(lift) == new Vector2(8, 6) && At(shark) == new Vector2(-6, 2), 100), "one more trip up, the shark down");
     }
 
     [Fact]
@@ -96,7 +99,7 @@ public class TrapsTests : GameTest
         TrapPendulumClock pendulum = null;
         Play(() =>
         {
-            blade = Trap<TrapRotationCenterPoint>(-3, 0.8f, 0.6f, 0.6f).Set("damageColision", 0.5f);
+            blade = Trap<TrapRotationCenterPoint>(-3, 0.8f, 0.6f, 0.6f).Set("damageColision", 0.5f).Set("forcePushOut", 100f);
             pendulum = Trap<TrapPendulumClock>(3, 4.5f, 0.6f).Set("damage", 10f).Set("speedRotation", 90f).Set("angleRotation", 45f);
             pendulum.GetComponent<BoxCollider2D>().offset = new Vector2(0, -3);
         });
@@ -112,10 +115,12 @@ public class TrapsTests : GameTest
         Assert.True(Host.RunUntil(() => Hp == hp - 10, 100));
         Assert.True(Host.RunUntil(() => Hp == hp - 20, 100));
 
+        // Hit on each of four steps of overlap, then pushed out, away from the centre.
         Touch.Hold(-500, 75);
-        hp = Hp;
+        Assert.Equal(hp - 22, Hp, 3);
+        Assert.True(Hero.position.x > -2.3f);
         Host.Frames(10);
-        Assert.Equal(hp - 5, Hp, 3);
+        Assert.Equal(hp - 22, Hp, 3);
     }
 
     [Fact]
