@@ -117,28 +117,7 @@ public class PlayerProperty : MonoBehaviourSample
             {
                 listChangeRateSpeed.Add(objCall, rateSpeed);
             }
-            if (listChangeRateSpeed.Count > 0)
-            {
-                float rateSpeedTotal = 0;
-                foreach (KeyValuePair<GameObject, float> item in listChangeRateSpeed)
-                {
-                    // Any source at -1 or below freezes movement entirely, whatever the others ask
-                    // for. Example: offsets 0.5 and -1 give a rate of 0.
-                    if (item.Value <= -1.0f)
-                    {
-                        rateSpeedCurrent = 0;
-                        return;
-                    }
-                    rateSpeedTotal += item.Value;
-                }
-                // Otherwise the rate is 1 plus the average offset. Example: offsets 0.5 and -0.1
-                // give 1 + 0.4 / 2 = 1.2.
-                rateSpeedCurrent = 1 + (rateSpeedTotal / listChangeRateSpeed.Count);
-            }
-            else
-            {
-                rateSpeedCurrent = 1;
-            }
+            rateSpeedCurrent = RateFromSources(listChangeRateSpeed);
         }
         else
         {
@@ -147,26 +126,15 @@ public class PlayerProperty : MonoBehaviourSample
     }
 
     /// <summary>
-    /// After removing this source, the rate is worked out from the remaining ones as Start does:
-    /// 0 if any is at -1 or below, else 1 plus their average. With no sources left it becomes 1.
+    /// After removing this source, the rate is worked out from the remaining ones as Start does.
     /// </summary>
     public void StopChangeRateSpeedMove(GameObject objCall)
     {
-        float tempSpeed = 0;
         if (listChangeRateSpeed.ContainsKey(objCall))
         {
             listChangeRateSpeed.Remove(objCall);
         }
-        foreach (KeyValuePair<GameObject, float> item in listChangeRateSpeed)
-        {
-            if (item.Value <= -1.0f)
-            {
-                rateSpeedCurrent = 0;
-                return;
-            }
-            tempSpeed += item.Value;
-        }
-        rateSpeedCurrent = listChangeRateSpeed.Count > 0 ? 1 + tempSpeed / listChangeRateSpeed.Count : 1;
+        rateSpeedCurrent = RateFromSources(listChangeRateSpeed);
     }
 
     /// <summary>
@@ -176,8 +144,8 @@ public class PlayerProperty : MonoBehaviourSample
     {
         if (rateJump >= -1.0f&& rateJump <= 2.0f)
         {
-            // This drops the rate right away when the new offset is lower. The averaging below
-            // normally overwrites it, unless it returns early.
+            // This drops the rate right away when the new offset is lower; the rate worked out
+            // below then overwrites it.
             if (rateJumpCurrent > rateJump)
             {
                 rateJumpCurrent = 1 +rateJump;
@@ -190,25 +158,7 @@ public class PlayerProperty : MonoBehaviourSample
             {
                 listChangeRateJump.Add(objCall, rateJump);
             }
-            if (listChangeRateJump.Count > 0)
-            {
-                float rateSpeedTotal = 0;
-                foreach (KeyValuePair<GameObject, float> item in listChangeRateJump)
-                {
-                    // Any source at -1 or below makes the jump force 0.
-                    if (item.Value <= -1.0f)
-                    {
-                        rateJumpCurrent = 0;
-                        return;
-                    }
-                    rateSpeedTotal += item.Value;
-                }
-                rateJumpCurrent = 1 + (rateSpeedTotal / listChangeRateJump.Count);
-            }
-            else
-            {
-                rateJumpCurrent = 1;
-            }
+            rateJumpCurrent = RateFromSources(listChangeRateJump);
         }
         else
         {
@@ -217,26 +167,34 @@ public class PlayerProperty : MonoBehaviourSample
     }
 
     /// <summary>
-    /// Same rule as StopChangeRateSpeedMove: worked out from the remaining sources as Start does,
-    /// or 1 when no sources remain.
+    /// Same rule as StopChangeRateSpeedMove.
     /// </summary>
     public void StopChangeRateJump(GameObject objCall)
     {
-        float tempSpeed = 0;
         if (listChangeRateJump.ContainsKey(objCall))
         {
             listChangeRateJump.Remove(objCall);
         }
-        foreach (KeyValuePair<GameObject, float> item in listChangeRateJump)
+        rateJumpCurrent = RateFromSources(listChangeRateJump);
+    }
+
+    /// <summary>
+    /// Any source at -1 or below freezes the rate at 0, whatever the others ask for (offsets 0.5
+    /// and -1 give 0). Otherwise the rate is 1 plus the average offset (0.5 and -0.1 give
+    /// 1 + 0.4 / 2 = 1.2); with no sources it is 1.
+    /// </summary>
+    private static float RateFromSources(Dictionary<GameObject, float> listRate)
+    {
+        float rateTotal = 0;
+        foreach (KeyValuePair<GameObject, float> item in listRate)
         {
             if (item.Value <= -1.0f)
             {
-                rateJumpCurrent = 0;
-                return;
+                return 0;
             }
-            tempSpeed += item.Value;
+            rateTotal += item.Value;
         }
-        rateJumpCurrent = listChangeRateJump.Count > 0 ? 1 + tempSpeed / listChangeRateJump.Count : 1;
+        return listRate.Count > 0 ? 1 + rateTotal / listRate.Count : 1;
     }
 
     /// <summary>
