@@ -246,9 +246,7 @@ public class EnemiesTests : GameTest
         Assert.True(Host.RunUntil(() => slider.transform.position.x == 10 && !flyer.gameObject.activeSelf, 100));
 
         // After a respawn both wait at their start until the hero crosses again.
-        Players.playerProperty.LossHp(100);
-        Find("GameLose").SendMessage("EventButtonPlay");
-        Assert.True(Host.RunUntil(() => GameManager.gameStatus == GameManager.GameStatus.Playing, 100));
+        Respawn();
         Host.Frames(30);
         Assert.Equal(new Vector3(6, 3), flyer.transform.position);
         Assert.Equal(new Vector3(6, 4), slider.transform.position);

@@ -46,6 +46,14 @@ public abstract class GameTest : IDisposable
     protected static string TextOf(string panel, string child)
         => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == child && t.transform.parent.name == panel).text;
 
+    /// <summary>Dies, then Continue on the lost screen: the checkpoint resets its objects.</summary>
+    protected static void Respawn()
+    {
+        Players.playerProperty.LossHp(1000);
+        Find("GameLose").SendMessage("EventButtonPlay");
+        Assert.True(Host.RunUntil(() => GameManager.gameStatus == GameManager.GameStatus.Playing, 100));
+    }
+
     protected static PlayerManager Players => PlayerManager.instance;
     protected static Transform Hero => PlayerManager.instance.tfPlayer;
 }

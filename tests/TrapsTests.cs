@@ -17,14 +17,6 @@ public class TrapsTests : GameTest
         Program.StartGame();
     }
 
-    /// <summary>Dies, then Continue on the lost screen: the checkpoint resets its objects.</summary>
-    static void Respawn()
-    {
-        Players.playerProperty.LossHp(1000);
-        Find("GameLose").SendMessage("EventButtonPlay");
-        Assert.True(Host.RunUntil(() => GameManager.gameStatus == GameManager.GameStatus.Playing, 100));
-    }
-
     [Fact]
     public void SlidingHazards()
     {
