@@ -252,7 +252,8 @@ public class BossDr_Octopus : BossManager
     private void EventAnimationEndAttackHandRobot()
     {
         animator.SetFloat("Attack", 0);
-        ChangeBossState(BossState.Idle);
+        if (bossState != BossState.Die)
+            ChangeBossState(BossState.Idle);
     }
     #endregion
 

@@ -402,9 +402,11 @@ public class BossJoker : BossManager
                 animator.SetBool("isMove", false);
                 ChangeBossState(BossState.Idle);
 
-                // On arrival the boss acts straight away, queuing new actions and taking its next
-                // action from the queue.
-                BossAction();
+                // On arrival the boss acts straight away, unless an action is queued: Idle then
+                // takes that one first.
+                timeMoveCurrent = 0;
+                if (queueAction.Count() == 0)
+                    BossAction();
             }
             //xet 2 truong hop 1 la boss do hayy nhung action da enqueu ở queueaction 
             //xet truc hop 2 la boss do hayy cho ham boss idle 
@@ -607,6 +609,9 @@ public class BossJoker : BossManager
 
         // x is cut to 3 decimals toward zero, for example 4.56789 becomes 4.567.
         localTargetMove.x = (int)(localTargetMove.x * 1000) / 1000f;
+        // A move to where the boss already stands is none: it stays Idle, so its time can run out.
+        if (localTargetMove.x == transform.position.x)
+            return;
                                       
         localTarget = localTargetMove;
 

@@ -398,7 +398,7 @@ public class BossLizardman : BossManager {
                     {
                         if (distancePlayerForward.x>0)
                         {
-                            localBossMove = new Vector2(transform.position.x + Random.Range(0,distanceLocalBossForBossEntry+ limitBossAction),transform.position.y);
+                            localBossMove = new Vector2(transform.position.x + Random.Range(0,limitBossAction - distanceLocalBossForBossEntry),transform.position.y);
                         }
                         else 
                         {
@@ -414,7 +414,7 @@ public class BossLizardman : BossManager {
             {
                 if (distancePlayerForward.x>0)
                 {
-                    localBossMove = new Vector2(transform.position.x + Random.Range(0,distanceLocalBossForBossEntry+ limitBossAction),transform.position.y);
+                    localBossMove = new Vector2(transform.position.x + Random.Range(0,limitBossAction - distanceLocalBossForBossEntry),transform.position.y);
                 }
                 else 
                 {

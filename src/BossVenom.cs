@@ -334,6 +334,9 @@ public class BossVenom : BossManager
         localMoveTarget = new Vector2(Mathf.Clamp(localMoveTarget.x,localEntry.x - limitActionBoss, localEntry.x + limitActionBoss), localMoveTarget.y);
         // The cast truncates toward zero: 2.34567 becomes 2.345.
         localMoveTarget.x = (int)(localMoveTarget.x* 1000)/1000f;
+        // A move to where the boss already stands is none: it stays Idle, so its time can run out.
+        if (localMoveTarget.x == transform.position.x)
+            return;
 
         this.localTarget = localMoveTarget;
         ChangeBossState(BossState.Move);

@@ -56,6 +56,8 @@ public class BoxBossJoker : MonoBehaviourSample,IObjectDamage {
     public void AddPropertyBox(float damage, float rangeAttack, float forceAction)
     {
         isAttack = false;
+        timeWaitCurrent = 0;
+        animator.SetBool("isAttack", false);
 
         this.damage = damage;
         this.rangeAttack = rangeAttack;
@@ -80,8 +82,7 @@ public class BoxBossJoker : MonoBehaviourSample,IObjectDamage {
                     {
                         Attack();
                     }
-
-                    if (Vector2.Distance(Singleton<PlayerManager>.instance.tfPlayer.position, transform.position) <= rangeAttack)
+                    else if (Vector2.Distance(Singleton<PlayerManager>.instance.tfPlayer.position, transform.position) <= rangeAttack)
                     {
                         Attack();
                     }

@@ -107,8 +107,10 @@ public class SilkSpriderBossVenom : MonoBehaviourSample
                         }
                         else if (!objCheckPlayer.isTrigger)
                         {
+                            // A solid collider that is not the hero stops the silk, which pulls
+                            // itself back.
                             isDirection = false;
-                            isLockPlayer = true;
+                            isLockPlayer = false;
                         }
                     }    
                 }

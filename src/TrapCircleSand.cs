@@ -69,7 +69,7 @@ public class TrapCircleSand : MonoBehaviourSample
         if (PlayerManager.CheckBodyPartPlayerCollision(collision.gameObject) == PlayerManager.BodyParts.Character)
         {
             Vector2 direction = (transform.position.x > collision.transform.position.x) ? Vector2.left : Vector2.right;
-            collision.gameObject.GetComponent<IObjectDamage>().ObjectDamage(this.gameObject, damage,direction, 200);
+            collision.gameObject.GetComponent<IObjectDamage>().ObjectDamage(this.gameObject, damage,direction, forceCollision);
         }
     }
     /// <summary>

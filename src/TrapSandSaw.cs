@@ -67,7 +67,7 @@ public class TrapSandSaw : MonoBehaviourSample
         if (PlayerManager.CheckBodyPartPlayerCollision(collision.gameObject) == PlayerManager.BodyParts.Character)
         {
             // Knocks the player straight up.
-            collision.gameObject.GetComponent<IObjectDamage>().ObjectDamage(this.gameObject,damage, Vector2.up, 300);
+            collision.gameObject.GetComponent<IObjectDamage>().ObjectDamage(this.gameObject,damage, Vector2.up, forceCollision);
         }
     }
 }

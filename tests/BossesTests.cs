@@ -35,8 +35,9 @@ public class BossesTests : GameTest
         Host.Frames(20);
     }
 
-    /// <summary>Silk shot at the boss kills it for its points; the Finish is a win only then.</summary>
-    static void KillWithSilk(BossManager boss)
+    /// <summary>Silk shot at the boss kills it for its points; the Finish is a win only then.
+    /// `afterDeath` plays what may still reach the dead boss, such as an attack's end event.</summary>
+    static void KillWithSilk(BossManager boss, Action afterDeath = null)
     {
         Assert.False(FinishCounts());
         int points = Points;
@@ -46,6 +47,7 @@ public class BossesTests : GameTest
         }
         Assert.Equal(State.Die, boss.bossState);
         Assert.Equal(points + 100, Points);
+        afterDeath?.Invoke();
         boss.ObjectDamage(Players.spiderSilk.gameObject, 100, Vector2.right, 0);
         Assert.Equal(points + 100, Points);
         Assert.True(FinishCounts());
@@ -83,6 +85,47 @@ public class BossesTests : GameTest
     public void Joker()
     {
         Program.StartGame();
+        BossJoker boss = PlaceJoker();
+        Summon(boss);
+        Fight(() => HeroHp < 100 && UnityEngine.Object.FindObjectsOfType<BoxBossJoker>().Length > 0);
+        BoxBossJoker dropped = UnityEngine.Object.FindObjectsOfType<BoxBossJoker>()[0];
+        for (int i = 0; i < 5 && dropped.gameObject.activeSelf; i++) Shoot(dropped.transform);
+        Assert.False(dropped.gameObject.activeSelf);
+        KillWithSilk(boss);
+    }
+
+    /// <summary>Arriving from a move, the Joker takes the attack queued after it before any new
+    /// action; a box given its properties again starts closed; the Joker leaves the hero out of
+    /// its sight.</summary>
+    [Fact]
+    public void JokerTakesQueuedAction()
+    {
+        Program.StartGame();
+        BossJoker boss = PlaceJoker();
+        Summon(boss);
+        object queue = boss.Get<object>("queueAction");
+        Func<int> queued = () => (int)queue.GetType().GetMethod("Count").Invoke(queue, null);
+        Fight(() => boss.bossState == State.Idle && queued() == 0);
+        foreach (string action in new[] { "BossMove", "BossAttackBox" })
+        {
+            MethodInfo method = typeof(BossJoker).GetMethod(action, BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(Vector2) });
+            queue.GetType().GetMethod("SetAction").Invoke(queue, new object[] { method.CreateDelegate(typeof(Action<Vector2>), boss), (Vector2)boss.transform.position + Vector2.left });
+        }
+        Fight(() => boss.bossState == State.Attack);
+        Assert.Equal((3f, 0), (boss.GetComponent<Animator>().GetFloat("Attack"), queued()));
+        Fight(() => UnityEngine.Object.FindObjectsOfType<BoxBossJoker>().Any(b => b.GetComponent<Animator>().GetBool("isAttack")));
+        BoxBossJoker box = UnityEngine.Object.FindObjectsOfType<BoxBossJoker>().First(b => b.GetComponent<Animator>().GetBool("isAttack"));
+        box.AddPropertyBox(10, 0, 0);
+        Host.Frames(2);
+        Assert.False(box.GetComponent<Animator>().GetBool("isAttack"));
+        // With the hero out of its sight it goes home, and leaves when its time is up.
+        boss.Set("timeBossAppear", boss.Get<float>("timeBossAppearCurrent") + 8);
+        Hero.position = new Vector2(25, 0.8f);
+        Fight(() => boss.bossState == State.Disappear, 1000);
+    }
+
+    static BossJoker PlaceJoker()
+    {
         GameObject boom = Clips(Prefab<BoomBossJoker>(Scenes.Enemy, true, RigidbodyType2D.Dynamic),
             new Clip(null, "isExplossion", 1, "EventAnimationEndExplossion"));
         GameObject box = Prefab<BoxBossJoker>(Scenes.Trap, false, RigidbodyType2D.Dynamic, "tfPointAttack", At(0, -0.2f), "lengthAttack", 2f);
@@ -96,13 +139,9 @@ public class BossesTests : GameTest
             new Clip(State.Attack, "Attack", 1, "EventAnimationAttackBullet", "EventAnimationEndAttackBullet"),
             new Clip(State.Attack, "Attack", 2, "EventAnimationAttackBoom", "EventAnimationEndAttackBoom"),
             new Clip(State.Attack, "Attack", 3, "EventAnimationAttackBox", "EventAnimationEndAttackBox"));
-        Summon(boss);
-        Fight(() => HeroHp < 100 && UnityEngine.Object.FindObjectsOfType<BoxBossJoker>().Length > 0);
-        BoxBossJoker dropped = UnityEngine.Object.FindObjectsOfType<BoxBossJoker>()[0];
-        for (int i = 0; i < 5 && dropped.gameObject.activeSelf; i++) Shoot(dropped.transform);
-        Assert.False(dropped.gameObject.activeSelf);
-        KillWithSilk(boss);
+        return boss;
     }
+
 
     [Fact]
     public void Venom()
@@ -135,6 +174,17 @@ public class BossesTests : GameTest
         Fight(() => boss.bossState != State.Attack);
         Assert.Equal(hp, HeroHp);
         Assert.NotEqual(PlayerManager.PlayerState.LoseControl, Players.playerState);
+    }
+
+    /// <summary>With the hero out of its sight Venom stays home and leaves when its time is up.</summary>
+    [Fact]
+    public void VenomLeavesWithHeroAway()
+    {
+        Program.StartGame();
+        BossVenom boss = PlaceVenom(5).Set("timeBossAppear", 5f);
+        Summon(boss);
+        Hero.position = new Vector2(19, 0.8f);
+        Fight(() => boss.bossState == State.Disappear, 600);
     }
 
     static BossVenom PlaceVenom(float timeExisSilk)
@@ -186,7 +236,8 @@ public class BossesTests : GameTest
             "EventAniamtionAttackHandRightBoss", "EventAniamtionAttackHandLefttBoss", "EventAnimationEndAttackHandDr_Octopus"));
         Summon(boss);
         Fight(() => HeroHp < 100);
-        KillWithSilk(boss);
+        // The robot arms' attack may end after the boss died: it stays dead.
+        KillWithSilk(boss, () => boss.SendMessage("EventAnimationEndAttackHandRobot"));
     }
 
     [Fact]
@@ -218,7 +269,13 @@ public class BossesTests : GameTest
         Program.StartGame();
         BossSandMan boss = PlaceSandMan(60);
         Summon(boss);
-        Fight(() => HeroHp < 100);
+        // Its sand ball pushes the hero with the force the boss gives it: 300 over one 0.02 s
+        // step is 6 units/s.
+        boss.ChangeBossState(State.Attack);
+        boss.SendMessage("EventAnimationEndAttackII");
+        Fight(() => Hero.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Assert.Equal(-6, Hero.GetComponent<Rigidbody2D>().velocity.x, 2);
+        Assert.True(HeroHp < 100);
         KillWithSilk(boss);
     }
 
