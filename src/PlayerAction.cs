@@ -77,6 +77,16 @@ public class PlayerAction : MonoBehaviourSample, IObjectDamage
         GameStatePlaying.enterState += GameStatePlaying_enterState;
         GameStatePlaying.exitState += GameStatePlaying_exitState;
     }
+    // The static events outlive this hero, so a destroyed one takes its handlers with it.
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        ControlPlayer.eventButtonEventMove -= ControlPlayer_eventButtonEventMove;
+        ControlPlayer.eventButonEventTap -= ControlPlayer_eventButonEventTap;
+        ControlPlayer.eventButtonEventLaunchSpiderSilk -= ControlPlayer_eventButtonEventLaunchSpiderSilk;
+        GameStatePlaying.enterState -= GameStatePlaying_enterState;
+        GameStatePlaying.exitState -= GameStatePlaying_exitState;
+    }
     /// <summary>
     /// Game State Playing_exit State.
     /// </summary>

@@ -113,10 +113,10 @@ public class PlayerCheckPointManager : MonoBehaviourSample
                 // Rays start on the box edge on the facing side, scaled by localScale. The box
                 // size and offset are cached, so call UpdatePropertyBoxCollider and
                 // UpdateSizePlayer after changing either.
-                localRayX = localPlayer.x + centerBox.x + sizeBox.x * sizePlayer.x / 2f * dir;
+                localRayX = localPlayer.x + centerBox.x * sizePlayer.x + sizeBox.x * sizePlayer.x / 2f * dir;
                 // Three heights: 0.2 above the bottom, the middle, and 0.2 below the top. For a
                 // box height of 2 at scale 1, that is bottom+0.2, bottom+1 and bottom+1.8.
-                localRayY = localPlayer.y + centerBox.y - sizeBox.y * sizePlayer.y / 2f + 0.2f +
+                localRayY = localPlayer.y + centerBox.y * sizePlayer.y - sizeBox.y * sizePlayer.y / 2f + 0.2f +
                     (sizeBox.y * sizePlayer.y / 2f - 0.2f) * i;
                 Debug.DrawLine(new Vector2(localRayX, localRayY), new Vector2(localRayX, localRayY) +
                    Vector2.right * limitCheck * dir);
@@ -167,7 +167,8 @@ public class PlayerCheckPointManager : MonoBehaviourSample
         }
         foreach (GameObject objForwardOld in listCheckObjectForwardOld)
         {
-            // Lost contacts get one last Stay just before Exit.
+            // Lost contacts get one last Stay just before Exit; one destroyed since gets neither.
+            if (objForwardOld == null) continue;
             objForwardOld.GetComponent<ICollisionObject>().OnCollisionForwardStay(this.gameObject,
                    Singleton<PlayerManager>.instance.playerProperty.damageCollisionForward);
             objForwardOld.GetComponent<ICollisionObject>().OnCollisionForwardExit(this.gameObject,
@@ -182,8 +183,8 @@ public class PlayerCheckPointManager : MonoBehaviourSample
         for (int i = -1; i <= 1; i++)
         {
             // i = -1, 0, 1 gives the left edge, centre and right edge of the top side.
-            localRayX = localPlayer.x + centerBox.x + sizeBox.x * sizePlayer.x / 2f * i;
-            localRayY = localPlayer.y + centerBox.y + sizeBox.y * sizePlayer.y / 2f;
+            localRayX = localPlayer.x + centerBox.x * sizePlayer.x + sizeBox.x * sizePlayer.x / 2f * i;
+            localRayY = localPlayer.y + centerBox.y * sizePlayer.y + sizeBox.y * sizePlayer.y / 2f;
             Debug.DrawLine(new Vector2(localRayX, localRayY), new Vector2(localRayX, localRayY) +
                 Vector2.up * limitCheck);
             RaycastHit2D[] hit_Direction_Upper = Physics2D.RaycastAll(new Vector2(localRayX, localRayY), Vector2.up, limitCheck,
@@ -232,6 +233,7 @@ public class PlayerCheckPointManager : MonoBehaviourSample
         }
         foreach (GameObject objUpperOld in listCheckObjectUpperOld)
         {
+            if (objUpperOld == null) continue;
             objUpperOld.GetComponent<ICollisionObject>().OnCollisionUpperStay(this.gameObject,
                    Singleton<PlayerManager>.instance.playerProperty.damageCollisionUpper);
             objUpperOld.GetComponent<ICollisionObject>().OnCollisionUpperExit(this.gameObject,
@@ -245,8 +247,8 @@ public class PlayerCheckPointManager : MonoBehaviourSample
         // check below.
         for (int i = -1; i <= 1; i++)
         {
-            localRayX = localPlayer.x + centerBox.x + sizeBox.x * sizePlayer.x / 2f * i;
-            localRayY = localPlayer.y + centerBox.y - sizeBox.y * sizePlayer.y / 2f;
+            localRayX = localPlayer.x + centerBox.x * sizePlayer.x + sizeBox.x * sizePlayer.x / 2f * i;
+            localRayY = localPlayer.y + centerBox.y * sizePlayer.y - sizeBox.y * sizePlayer.y / 2f;
             Debug.DrawLine(new Vector2(localRayX, localRayY), new Vector2(localRayX, localRayY) +
                 Vector2.down * limitCheck);
             RaycastHit2D[] hit_Direction_Below = Physics2D.RaycastAll(new Vector2(localRayX, localRayY), Vector2.down, limitCheck,
@@ -294,6 +296,7 @@ public class PlayerCheckPointManager : MonoBehaviourSample
         }
         foreach (GameObject objBelowOld in listCheckObjectBelowOld)
         {
+            if (objBelowOld == null) continue;
             objBelowOld.GetComponent<ICollisionObject>().OnCollisionBelowStay(this.gameObject,
                    Singleton<PlayerManager>.instance.playerProperty.damageCollisionBelow);
             objBelowOld.GetComponent<ICollisionObject>().OnCollisionBelowExit(this.gameObject,

@@ -54,14 +54,14 @@ public class TrapStairsFall : MonoBehaviourSample, IObjectLoadPointSave
                 // sound.
                 if (timeCurrent >= timeStairFall)
                 {
-                    try
+                    if (listStairs.Count > 0)
                     {
                         Singleton<SoundManager>.instance.PlaySFX(breakSound);
                         listStairs[0].bodyType = RigidbodyType2D.Dynamic;
                         listStairs.RemoveAt(0);
                         timeCurrent = 0;
                     }
-                    catch
+                    else
                     {
                         isStart = false;
                         StartCoroutine(OffStair());

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -82,5 +84,12 @@ public class GameFlowTests : GameTest
         GameManager.instance.ChangeGameStatus(GameManager.GameStatus.Playing);
         Assert.Equal(GameManager.GameStatus.Playing, GameManager.gameStatus);
         Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
+
+        // A new load of the level leaves the Playing events with the new hero's handlers only.
+        GameManager.instance.LoadingNewLevel(1);
+        Assert.True(Host.RunUntil(() => GameManager.gameStatus == GameManager.GameStatus.MenuLevel, 500));
+        Host.Frames(2);
+        Delegate enter = (Delegate)typeof(GameStatePlaying).GetField("enterState", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.Single(enter.GetInvocationList(), handler => handler.Target is PlayerAction);
     }
 }
