@@ -108,13 +108,13 @@ public class AdmobManager : Singleton<AdmobManager>
         interstitial.LoadAd(new AdRequest.Builder().Build());
     }
     /// <summary>
-    /// After an interstitial closes it is destroyed and a new request is made, so one is normally
-    /// ready by the next ShowInterstitialAd.
+    /// After an interstitial closes it is destroyed and a new one is created and requested, so one
+    /// is normally ready by the next ShowInterstitialAd.
     /// </summary>
     private void HandleIntertitialClosed(object sender, System.EventArgs args)
     {
         interstitial.Destroy();
-        interstitial.LoadAd(new AdRequest.Builder().Build());
+        CreatingInterstitialAd();
     }
 
     public void ShowAdRewared()
@@ -161,6 +161,8 @@ public class AdmobManager : Singleton<AdmobManager>
 
     protected override void OnDestroy()
     {
+        // Each scene's manager makes its own banner, so it releases that banner with itself.
+        bannerView.Destroy();
         rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
         rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClose;
     }

@@ -51,15 +51,15 @@ public class CloudEffect : MonoBehaviour
 
         if (isMoveRight)
         {
-            // timeEffect is a running position shared by both directions, so after a reversal the
-            // texture slides back from where it stopped instead of jumping.
-            timeEffect += Time.deltaTime;
-            mesCloud.material.mainTextureOffset = new Vector2(timeEffect * speedMoveCurrent, mesCloud.material.mainTextureOffset.y);
+            // timeEffect is the running offset shared by both directions, so after a reversal with
+            // a new speed the texture slides back from where it stopped instead of jumping.
+            timeEffect += Time.deltaTime * speedMoveCurrent;
+            mesCloud.material.mainTextureOffset = new Vector2(timeEffect, mesCloud.material.mainTextureOffset.y);
         }
         else
         {
-            timeEffect -= Time.deltaTime;
-            mesCloud.material.mainTextureOffset = new Vector2(timeEffect * speedMoveCurrent, mesCloud.material.mainTextureOffset.y);
+            timeEffect -= Time.deltaTime * speedMoveCurrent;
+            mesCloud.material.mainTextureOffset = new Vector2(timeEffect, mesCloud.material.mainTextureOffset.y);
         }
     }
 }

@@ -23,7 +23,7 @@ public class DisplayLoadCheckPoint : MonoBehaviourSample
         OnDisplayLoadCheckPoint();
         // Text is set after the panel is shown; both happen in the same frame.
         textLife.text = "X " + (lifeCurrent).ToString();
-        // Play resumes after one second. The overlay's alpha is not reset here.
+        // Play resumes after one second; PlayGame hides the overlay again.
         StartCoroutine(WaitPlayGame(1));
 
     }
@@ -37,6 +37,7 @@ public class DisplayLoadCheckPoint : MonoBehaviourSample
     {
         Singleton<GameLevelManager>.instance.PlayGame();
         Singleton<DisplayGameLevelManager>.instance.displayLoadGame.OffDisplayLoadGame();
+        OffDisplayLoadCheckPoint();
     }
     //Display Loading Game
     private void OnDisplayLoadCheckPoint()

@@ -14,18 +14,20 @@ public class DisplayTutorialManager : MonoBehaviourSample {
         }
 
         this.canvasGroup.alpha = 0;
-        // Raycasts stay blocked while invisible, so this layer still swallows clicks when hidden.
-        this.canvasGroup.blocksRaycasts = true;
+        // Raycasts are blocked only while a tutorial shows, so the hidden layer takes no clicks.
+        this.canvasGroup.blocksRaycasts = false;
         this.canvasGroup.interactable = false;
     }
 
     private void OnDisplayTutorialManager() {
         this.canvasGroup.alpha = 1;
+        this.canvasGroup.blocksRaycasts = true;
         AdmobManager.instance.ShowBanner();
     }
 
     private void OffDisplayTutorialManager() {
         this.canvasGroup.alpha = 0;
+        this.canvasGroup.blocksRaycasts = false;
         AdmobManager.instance.HideBanner();
     }
 

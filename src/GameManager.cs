@@ -44,7 +44,7 @@ public class GameManager : SingletonNotDeleted<GameManager>
         gameData = new GameData();
 
         // fileDatapath
-        fileDatapath = Application.persistentDataPath + "DataGame.txt";
+        fileDatapath = Path.Combine(Application.persistentDataPath, "DataGame.txt");
 
         // load data ne ko co thi tao data
         if (!LoadData())

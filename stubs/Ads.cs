@@ -1,6 +1,7 @@
 // Stand-in for the GoogleMobileAds plugin (GoogleMobileAds.Api). No network and no ads: LoadAd marks
 // an ad loaded and raises OnAdLoaded, a banner records whether it is shown, an interstitial records
-// that it was shown and is then closed by the user, and a rewarded video closes with no reward.
+// that it was shown and is then closed by the user (a destroyed one loads no more), and a rewarded
+// video closes with no reward.
 // OnAdRewarded is raised only by a test's own call to RewardBasedVideoAd.RewardForTest.
 using System;
 
@@ -30,16 +31,17 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { IsLoaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
         public void Show() => IsShown = true;
         public void Hide() => IsShown = false;
+        public void Destroy() => IsShown = false;
     }
 
     public class InterstitialAd
     {
         /// <summary>Stand-in's record: how many interstitials were shown.</summary>
         public static int ShownCount { get; private set; }
-        bool loaded;
+        bool loaded, destroyed;
         public event EventHandler<EventArgs> OnAdClosed;
         public InterstitialAd(string adUnitId) { }
-        public void LoadAd(AdRequest request) => loaded = true;
+        public void LoadAd(AdRequest request) => loaded = !destroyed;
         public bool IsLoaded() => loaded;
         public void Show()
         {
@@ -48,7 +50,8 @@ namespace GoogleMobileAds.Api
             ShownCount++;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
-        public void Destroy() => loaded = false;
+        /// <summary>Releases the ad: it loads no more.</summary>
+        public void Destroy() => destroyed = true;
         internal static void ResetRun() => ShownCount = 0;
     }
 

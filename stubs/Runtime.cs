@@ -34,7 +34,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath => Host.persistentDataPath;
+        /// <summary>A folder that exists, as the engine's does.</summary>
+        public static string persistentDataPath => Directory.CreateDirectory(Host.persistentDataPath).FullName;
     }
 
     /// <summary>Kept in a file in persistentDataPath and written when the application quits.</summary>

@@ -17,7 +17,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Directory.CreateDirectory(folder);
-        Host.persistentDataPath = folder + Path.DirectorySeparatorChar;
+        Host.persistentDataPath = folder;
         Host.Reset();
         UnityEngine.Random.InitState(1);
         Scenes.ProjectSettings();

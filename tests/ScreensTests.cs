@@ -137,6 +137,8 @@ public class ScreensTests : GameTest
         panel.OnPointerClick(new PointerEventData());
         Assert.Equal((GameManager.GameStatus.Playing, 0f), (Status, Alpha(panel)));
         Assert.False(Banner.IsShown);
+        // The hidden tutorial layer lets clicks through to the screens under it.
+        Assert.False(Display.displayTutorialManager.GetComponent<CanvasGroup>().blocksRaycasts);
         Hero.position = new Vector2(0, 0.8f);
         Touch.Hold(500, 60);
         Assert.Equal(GameManager.GameStatus.Playing, Status);
@@ -193,6 +195,14 @@ public class ScreensTests : GameTest
         Assert.Equal(travel * 0.3f % 1, tree.material.mainTextureOffset.x, 3);
         // After a second the cloud turns and drifts back.
         Assert.True(cloud.material.mainTextureOffset.x > -0.5f + 0.2f);
+        // A new speed at each turn changes how fast it drifts (at most 1.5 a second), not where it is.
+        cloud.GetComponent<CloudEffect>().Set("speedMove", new Vector2(0.5f, 1.5f));
+        for (int i = 0; i < 150; i++)
+        {
+            float before = cloud.material.mainTextureOffset.x;
+            Host.Frames(1);
+            Assert.InRange(cloud.material.mainTextureOffset.x - before, -0.031f, 0.031f);
+        }
     }
 
     [Fact]
