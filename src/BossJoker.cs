@@ -414,7 +414,7 @@ public class BossJoker : BossManager
             timeMoveCurrent += Time.fixedDeltaTime;
 
             // After 5 s the move is abandoned, in case the target can't be reached, for example
-            // when blocked by a collider.
+            // when blocked by a collider; as on arrival, a queued action comes first.
             if (timeMoveCurrent > 5)
             {
                 timeMoveCurrent = 0;
@@ -423,7 +423,8 @@ public class BossJoker : BossManager
 
                 ChangeBossState(BossState.Idle);
 
-                BossAction();
+                if (queueAction.Count() == 0)
+                    BossAction();
             }
         }//trạng thái move di chuyển đến local target
     }
