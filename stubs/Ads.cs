@@ -51,7 +51,7 @@ namespace GoogleMobileAds.Api
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>Releases the ad: it loads no more.</summary>
-        public void Destroy() => destroyed = true;
+        public void Destroy() { destroyed = true; loaded = false; }
         internal static void ResetRun() => ShownCount = 0;
     }
 
