@@ -142,7 +142,6 @@ public class BossesTests : GameTest
         return boss;
     }
 
-
     [Fact]
     public void Venom()
     {
