@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class BossGreenGoblin : BossManager
 {
-    [HeaderAttribute("Attack")]
+    [Header("Attack")]
     [SerializeField]
     private float timeAttack = 1;                                               //thoi gian tan cong cua boss
 
@@ -51,7 +51,7 @@ public class BossGreenGoblin : BossManager
 
     private float timeAppearCurrent;                                            //thoi gian xuat hien
 
-    private CircleCollider2D collision;                                         //collider của boss
+    private CircleCollider2D collider;                                          //collider của boss
 
     private Animator animator;                                                  //animator của boss
 
@@ -67,7 +67,7 @@ public class BossGreenGoblin : BossManager
         base.Awake();
 
         animator = GetComponent<Animator>();
-        collision = GetComponent<CircleCollider2D>();
+        collider = GetComponent<CircleCollider2D>();
 
     }//hàm này được gọi trước lúc gọi hàm start
 
@@ -79,7 +79,7 @@ public class BossGreenGoblin : BossManager
 
         // Starts hidden with the collider off so it can't be hit or collide until BossAppear runs.
         ChangeBossState(BossState.Hide);
-        collision.enabled = false;
+        collider.enabled = false;
         this.gameObject.SetActive(false);
     }
 
@@ -114,7 +114,7 @@ public class BossGreenGoblin : BossManager
             transform.position = local;
             animator.SetBool("isAppear", true);
             // The collider is enabled only here, so the boss can't be touched while hidden.
-            collision.enabled = true;
+            collider.enabled = true;
             ChangeBossState(BossState.Appear);
             // Resets the attack countdown so the first attack comes a full timeAttack after
             // appearing.
@@ -132,7 +132,7 @@ public class BossGreenGoblin : BossManager
         base.BossDisappear();
 
         animator.SetBool("isAppear", false);
-        collision.enabled = false;
+        collider.enabled = false;
         ChangeBossState(BossState.Disappear);
     }
 

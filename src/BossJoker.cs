@@ -434,13 +434,13 @@ public class BossJoker : BossManager
     {
         timeMoveCurrent = 0;
 
-        Vector2 localX = (Vector2)Singleton<PlayerManager>.instance.tfPlayer.position - localEntry;
+        Vector2 distancePlayerForBossEntry = (Vector2)Singleton<PlayerManager>.instance.tfPlayer.position - localEntry;
 
 
         float moveMount = transform.position.x - localEntry.x;
 
 
-        if (Mathf.Abs(localX.x) < limitDetectPlayer)
+        if (Mathf.Abs(distancePlayerForBossEntry.x) < limitDetectPlayer)
         {
             if (Mathf.Abs(moveMount) < limitActionBoss)
             {

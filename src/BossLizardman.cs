@@ -190,16 +190,16 @@ public class BossLizardman : BossManager {
             // somewhere in 10 to 15.
             if (Mathf.Abs(transform.position.x-localEntry.x)>limitBossAction)
             {
-                Vector2 localTargetKill;
+                Vector2 localTargetBack;
                 if (transform.position.x>localEntry.x)
                 {
-                    localTargetKill = new Vector2(Random.Range(localEntry.x,localEntry.x+limitBossAction),transform.position.y);
+                    localTargetBack = new Vector2(Random.Range(localEntry.x,localEntry.x+limitBossAction),transform.position.y);
                 }
                 else 
                 {
-                    localTargetKill = new Vector2(Random.Range(localEntry.x,localEntry.x-limitBossAction),transform.position.y);
+                    localTargetBack = new Vector2(Random.Range(localEntry.x,localEntry.x-limitBossAction),transform.position.y);
                 }
-                BossMove(localTargetKill);
+                BossMove(localTargetBack);
             }
         }
         else if (bossState == BossState.Move)
@@ -258,10 +258,8 @@ public class BossLizardman : BossManager {
                 switch (Random.Range(1,3))
                 {
                     case 1:
-                    Vector2 localMove1;
                     // Target stops 0.75 short of the player on the boss's side.
-                    localMove1 = new Vector2(transform.position.x+ distancePlayerForward.x - Mathf.Sign(distancePlayerForward.x)*0.75f,transform.position.y);
-                    BossMove(localMove1);
+                    BossMove(new Vector2(transform.position.x+ distancePlayerForward.x - Mathf.Sign(distancePlayerForward.x)*0.75f,transform.position.y));
                     break;
 
                     case 2:
@@ -279,9 +277,7 @@ public class BossLizardman : BossManager {
                 switch (Random.Range(1,4))
                 {
                     case 1:
-                    Vector2 localMove1;
-                    localMove1 = new Vector2(transform.position.x+ distancePlayerForward.x - Mathf.Sign(distancePlayerForward.x)*0.75f,transform.position.y);
-                    BossMove(localMove1);
+                    BossMove(new Vector2(transform.position.x+ distancePlayerForward.x - Mathf.Sign(distancePlayerForward.x)*0.75f,transform.position.y));
                     break;
 
                     case 2:
@@ -289,9 +285,7 @@ public class BossLizardman : BossManager {
                     break;
 
                     case 3:
-                    Vector2 localMove3;
-                    localMove3 = new Vector2(transform.position.x+ distancePlayerForward.x - Mathf.Sign(distancePlayerForward.x)*0.75f,transform.position.y);
-                    BossTeleport(localMove3);
+                    BossTeleport(new Vector2(transform.position.x+ distancePlayerForward.x - Mathf.Sign(distancePlayerForward.x)*0.75f,transform.position.y));
                     break;
 
                     default:
@@ -466,11 +460,11 @@ public class BossLizardman : BossManager {
     {
         if (bossState == BossState.Attack)
         {
-            GameObject effect = Instantiate(objBulletBossLizardman,tfPointAttackBullet.position,Quaternion.identity);
+            GameObject bullet = Instantiate(objBulletBossLizardman,tfPointAttackBullet.position,Quaternion.identity);
 
             Vector2 distancePlayer = Singleton<PlayerManager>.instance.tfPlayer.position - transform.position;
 
-            effect.GetComponent<BulletEnemyManager>().AttackBullet(distancePlayer.normalized,Singleton<PlayerManager>.instance.tfPlayer.position,speedBullet,damageBullet,forcePushOutBullet);
+            bullet.GetComponent<BulletEnemyManager>().AttackBullet(distancePlayer.normalized,Singleton<PlayerManager>.instance.tfPlayer.position,speedBullet,damageBullet,forcePushOutBullet);
 
             Singleton<SoundManager>.instance.PlaySFX(aCAttackBullet);
         }

@@ -201,7 +201,7 @@ public class BossSandMan : BossManager
     private void EventAnimationEndAttackI() {
         if (bossState == BossState.Attack)
         {
-            GameObject obj = Instantiate(objTrapSandSaw, tfpointAttackStomping.position, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(objTrapSandSaw, tfpointAttackStomping.position, Quaternion.identity);
             // The saw travels along the attack point's height to the player's current x position.
             obj.GetComponent<TrapSandSaw>().StartTrapSandSaw(new Vector2(0, 0), new Vector2(PlayerManager.instance.tfPlayer.position.x, tfpointAttackStomping.position.y), speedMoveTrapSandman, damageTrapSandman, 200);
             ChangeBossState(BossState.Idle);
@@ -218,7 +218,7 @@ public class BossSandMan : BossManager
         animator.SetBool("isAttackII", false);
         if (bossState == BossState.Attack)
         {
-            GameObject obj = Instantiate(objTrapCircleSand, tfpointAttackCircleSand.position, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(objTrapCircleSand, tfpointAttackCircleSand.position, Quaternion.identity);
             // A y rotation of 180 means facing right, as set by the turning code above.
             Vector2 direction = (transform.localEulerAngles.y == 180) ? Vector2.right : Vector2.left;
             // Example: boss at x 10 facing left with a distance of 5 gives a target x of 5.

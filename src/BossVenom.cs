@@ -230,13 +230,13 @@ public class BossVenom : BossManager
                 {
                     // Between 1 and 3 units: 30% move, 35% bullet, 35% silk. Beyond 3: 20% move,
                     // 40% bullet, 40% silk.
-                    int hs = Random.Range(0, 100);
-                    if(hs < 30)
+                    int randomEvent = Random.Range(0, 100);
+                    if(randomEvent < 30)
                     {
                         Vector2 vtMove = new Vector2(Random.Range(transform.position.x, Singleton<PlayerManager>.instance.tfPlayer.position.x), Singleton<PlayerManager>.instance.tfPlayer.position.y);
                         BossMove(vtMove);
                     }    
-                    else if(hs < 65)
+                    else if(randomEvent < 65)
                     {
                         // Ranged attacks need a flat line to the player (rise under half the run);
                         // otherwise the boss steps toward the player. With x = 0 the division
@@ -268,13 +268,13 @@ public class BossVenom : BossManager
                 }
                 else
                 {
-                    int hs = Random.Range(0, 100);
-                    if (hs < 20)
+                    int randomEvent = Random.Range(0, 100);
+                    if (randomEvent < 20)
                     {
                         Vector2 vtMove = new Vector2(Random.Range(transform.position.x, Singleton<PlayerManager>.instance.tfPlayer.position.x), Singleton<PlayerManager>.instance.tfPlayer.position.y);
                         BossMove(vtMove);
                     }
-                    else if (hs < 60)
+                    else if (randomEvent < 60)
                     {
                         if (Mathf.Abs(directionVenomWithTarget.y) / Mathf.Abs(directionVenomWithTarget.x) < 0.5f)
                         {
@@ -454,23 +454,23 @@ public class BossVenom : BossManager
         {
             // Touching the head does normal contact damage with an upward knock in a random
             // sideways direction.
-            RaycastHit2D[] hits = Physics2D.RaycastAll(tfPointCheckHead.position, transform.up, 0.25f, Singleton<LayerManager>.instance.iLayerMaskPlayer);
-            for(int i = 0; i < hits.Length; i++)
+            RaycastHit2D[] hitsHead = Physics2D.RaycastAll(tfPointCheckHead.position, transform.up, 0.25f, Singleton<LayerManager>.instance.iLayerMaskPlayer);
+            for(int i = 0; i < hitsHead.Length; i++)
             {
-                if(PlayerManager.CheckBodyPartPlayerCollision(hits[i].transform.gameObject) == PlayerManager.BodyParts.Character)
+                if(PlayerManager.CheckBodyPartPlayerCollision(hitsHead[i].transform.gameObject) == PlayerManager.BodyParts.Character)
                 {
-                    hits[i].transform.GetComponent<IObjectDamage>().ObjectDamage(gameObject, damageCollision, new Vector2(Random.Range(-1f, 1f), 1), 200);
+                    hitsHead[i].transform.GetComponent<IObjectDamage>().ObjectDamage(gameObject, damageCollision, new Vector2(Random.Range(-1f, 1f), 1), 200);
                 }    
             }    
 
             // A player under the legs takes 100000 damage, far more than the other hits, so being
             // stepped on is treated as fatal.
-            RaycastHit2D[] hits2 = Physics2D.RaycastAll(tfPointCheckLeg.position, -transform.up, 0.25f, Singleton<LayerManager>.instance.iLayerMaskPlayer);
-            for (int i = 0; i < hits2.Length; i++)
+            RaycastHit2D[] hitsLeg = Physics2D.RaycastAll(tfPointCheckLeg.position, -transform.up, 0.25f, Singleton<LayerManager>.instance.iLayerMaskPlayer);
+            for (int i = 0; i < hitsLeg.Length; i++)
             {
-                if (PlayerManager.CheckBodyPartPlayerCollision(hits2[i].transform.gameObject) == PlayerManager.BodyParts.Character)
+                if (PlayerManager.CheckBodyPartPlayerCollision(hitsLeg[i].transform.gameObject) == PlayerManager.BodyParts.Character)
                 {
-                    hits2[i].transform.GetComponent<IObjectDamage>().ObjectDamage(gameObject, 100000, Singleton<PlayerManager>.instance.tfPlayer.position.x > transform.position.x ? Vector2.right : Vector2.left , 200);
+                    hitsLeg[i].transform.GetComponent<IObjectDamage>().ObjectDamage(gameObject, 100000, Singleton<PlayerManager>.instance.tfPlayer.position.x > transform.position.x ? Vector2.right : Vector2.left , 200);
                 }
             }
 

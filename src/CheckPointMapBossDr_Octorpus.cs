@@ -27,7 +27,7 @@ public class CheckPointMapBossDr_Octorpus : MonoBehaviourSample
 
         // Looping over a Transform gives only its direct children, so this parent check always
         // passes.
-        foreach(Transform obj in tfListTFAttackHandRobot.GetComponent<Transform>())
+        foreach(Transform obj in tfListTFAttackHandRobot)
         {
             if(obj.parent == tfListTFAttackHandRobot)
             {
@@ -53,7 +53,7 @@ public class CheckPointMapBossDr_Octorpus : MonoBehaviourSample
     protected override void OnDrawGizmos()
     {
         Gizmos.color = Color.red;
-        foreach (Transform obj in tfListTFAttackHandRobot.GetComponent<Transform>())
+        foreach (Transform obj in tfListTFAttackHandRobot)
         {
             if (obj.parent == tfListTFAttackHandRobot)
             {
