@@ -60,17 +60,17 @@ public class EffectItemsMagnet : MonoBehaviourSample
             }
 
             // The loop walks over a copy so items can be removed from the list during it.
-            foreach (GameObject g in listObjEffect.ToArray())
+            foreach (GameObject objItem in listObjEffect.ToArray())
             {
                 // Destroyed objects compare equal to null in Unity, so they are dropped here.
-                if (g == null)
+                if (objItem == null)
                 {
-                    listObjEffect.Remove(g);
+                    listObjEffect.Remove(objItem);
                 }
                 else
                 {
                     // Uses Time.deltaTime inside FixedUpdate; Unity returns the fixed step there.
-                    g.transform.position = Vector2.MoveTowards(g.transform.position, Singleton<PlayerManager>.instance.tfPlayer.position, speedMoveItems * Time.deltaTime);
+                    objItem.transform.position = Vector2.MoveTowards(objItem.transform.position, Singleton<PlayerManager>.instance.tfPlayer.position, speedMoveItems * Time.deltaTime);
                 }
             }
         }

@@ -49,7 +49,7 @@ public class EnemyMonkey : EnemyManager {
         // notices in Awake, before any Start, so the flag is already set.
         if (isActiCheckPoint == false) {
             enemyState = EnemyState.Move;
-			transform.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
+			GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
         }
 
         localXLastFrame = transform.position.x;
@@ -66,14 +66,14 @@ public class EnemyMonkey : EnemyManager {
 
         isActiCheckPoint = true;
 		// Kinematic holds the monkey still until its checkpoint wakes it.
-		transform.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+		GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
     }
 
     public override void ObjectActivited() {
         base.ObjectActivited();
 
         enemyState = EnemyState.Move;
-		transform.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
+		GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
     }
 
     protected override void Wounded() {

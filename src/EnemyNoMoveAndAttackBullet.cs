@@ -146,10 +146,10 @@ public class EnemyNoMoveAndAttackBullet : EnemyManager
         if (enemyState == EnemyState.Attack)
         {
             Singleton<SoundManager>.instance.PlaySFX(soundAttackBullet);
-            GameObject gameObject = Instantiate(objBullet, tfPointAttackBullet.position, Quaternion.identity);
+            GameObject bullet = Instantiate(objBullet, tfPointAttackBullet.position, Quaternion.identity);
             // The bullet receives the facing direction and the player position at the moment it is
             // fired.
-            gameObject.GetComponent<BulletEnemyManager>().AttackBullet(new Vector2(-transform.localScale.x, 0), tfPlayer.position, speedBullet, damageBullet, forceCollisionBullet);
+            bullet.GetComponent<BulletEnemyManager>().AttackBullet(new Vector2(-transform.localScale.x, 0), tfPlayer.position, speedBullet, damageBullet, forceCollisionBullet);
         }
     }
 

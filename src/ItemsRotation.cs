@@ -19,13 +19,12 @@ public class ItemsRotation : MonoBehaviourSample
 
     protected override void Awake()
     {
-        Vector2 pos;
         // The gap between items in radians; for example, 4 items gives 90° between them.
         float angle = Mathf.Deg2Rad * (360f / numberItems);
         // With numberItems 0 or less the loop never runs and the ring stays empty.
         for (int i = 0; i < numberItems; i++)
         {
-            pos = new Vector2(Mathf.Cos(angle * i) * radius,  Mathf.Sin(angle * i) * radius);
+            Vector2 pos = new Vector2(Mathf.Cos(angle * i) * radius,  Mathf.Sin(angle * i) * radius);
             // The items are parented to this transform so they turn with it.
             Instantiate(objItems, (Vector2)transform.position + pos, Quaternion.identity, transform);
         }
