@@ -92,11 +92,7 @@ public class AdmobManager : Singleton<AdmobManager>
     }
     private void CreatingInterstitialAd()
     {
-        string adUnitId = null;
-
-       
-
-        adUnitId = gameAndroidIDInterstitial;
+        string adUnitId = gameAndroidIDInterstitial;
         // Create an interstitial.
         this.interstitial = new InterstitialAd(adUnitId);
 

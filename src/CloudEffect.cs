@@ -19,7 +19,7 @@ public class CloudEffect : MonoBehaviour
     private float timeCurrent;
     private bool isMoveRight;
 
-    private float timeEffect;
+    private float offsetEffect;
 
     private void Awake()
     {
@@ -51,15 +51,15 @@ public class CloudEffect : MonoBehaviour
 
         if (isMoveRight)
         {
-            // timeEffect is the running offset shared by both directions, so after a reversal with
+            // offsetEffect is the running offset shared by both directions, so after a reversal with
             // a new speed the texture slides back from where it stopped instead of jumping.
-            timeEffect += Time.deltaTime * speedMoveCurrent;
-            mesCloud.material.mainTextureOffset = new Vector2(timeEffect, mesCloud.material.mainTextureOffset.y);
+            offsetEffect += Time.deltaTime * speedMoveCurrent;
+            mesCloud.material.mainTextureOffset = new Vector2(offsetEffect, mesCloud.material.mainTextureOffset.y);
         }
         else
         {
-            timeEffect -= Time.deltaTime * speedMoveCurrent;
-            mesCloud.material.mainTextureOffset = new Vector2(timeEffect, mesCloud.material.mainTextureOffset.y);
+            offsetEffect -= Time.deltaTime * speedMoveCurrent;
+            mesCloud.material.mainTextureOffset = new Vector2(offsetEffect, mesCloud.material.mainTextureOffset.y);
         }
     }
 }

@@ -22,7 +22,7 @@ public class DisplayLoadCheckPoint : MonoBehaviourSample
     {
         OnDisplayLoadCheckPoint();
         // Text is set after the panel is shown; both happen in the same frame.
-        textLife.text = "X " + (lifeCurrent).ToString();
+        textLife.text = "X " + lifeCurrent.ToString();
         // Play resumes after one second; PlayGame hides the overlay again.
         StartCoroutine(WaitPlayGame(1));
 

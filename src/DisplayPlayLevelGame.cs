@@ -23,7 +23,7 @@ public class DisplayPlayLevelGame : MonoBehaviourSample
     {
         OnDisplayPlayLevelGame();
         // Shows the raw load index, so level 1 displays as "LEVEL 1" only when its index is 1.
-        textLevel.text = "LEVEL " + (SingletonNotDeleted<GameManager>.instance.indexLevelLoadScene).ToString();
+        textLevel.text = "LEVEL " + SingletonNotDeleted<GameManager>.instance.indexLevelLoadScene.ToString();
         // Nothing here calls HideDisplayLevelGame, so the animation must call it or play never
         // starts.
         animator.SetBool("isEffect", true);

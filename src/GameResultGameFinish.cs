@@ -80,7 +80,7 @@ public class GameResultGameFinish : MonoBehaviourSample
             objButtonNextLevel.SetActive(true);
         }
 
-        textPoint.text = 0.ToString();
+        textPoint.text = "0";
         isEffect = true;
         textCoin.text = SingletonNotDeleted<GameManager>.instance.GetGold().ToString();
         pointMax = point;

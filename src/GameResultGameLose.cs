@@ -25,7 +25,7 @@ public class GameResultGameLose : MonoBehaviourSample
     IEnumerator ShowLifeCurret(int life)
     {
         yield return new WaitForSeconds(0.5f);
-        textLife.text = " X " + (life).ToString();
+        textLife.text = " X " + life.ToString();
     }
     public void HideDisplayGameLose()
     {

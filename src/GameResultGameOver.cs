@@ -18,7 +18,7 @@ public class GameResultGameOver : MonoBehaviourSample
     {
         OnDisplayGameOver();
         // Points are always shown as 0 here.
-        textPoint.text = 0.ToString();
+        textPoint.text = "0";
         // Next level is offered whenever the next index is unlocked, even after losing.
         if (SingletonNotDeleted<GameManager>.instance.CheckLockLevelProperty(SingletonNotDeleted<GameManager>.instance.indexLevelLoadScene + 1))
         {

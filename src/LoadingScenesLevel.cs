@@ -54,7 +54,7 @@ public class LoadingScenesLevel : Singleton<LoadingScenesLevel>
             canvasGroup.interactable = true;
 
             bGScenesLevel.sprite = spriteBGLoadingLevel;
-            textRateLoading.text = 0.ToString() + "%";
+            textRateLoading.text = "0%";
             bGRateLoading.fillAmount = 0f;
             if (string.IsNullOrEmpty(notificationLevel))
             {
@@ -101,7 +101,7 @@ public class LoadingScenesLevel : Singleton<LoadingScenesLevel>
 
             yield return null;
         }
-        textRateLoading.text = (100).ToString() + "%";
+        textRateLoading.text = "100%";
 
 
         // Status moves to MenuLevel even when a playable level is loaded; the new scene must set
