@@ -26,9 +26,8 @@ namespace GoogleMobileAds.Api
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public bool IsShown { get; private set; }
-        public bool IsLoaded { get; private set; }
         public BannerView(string adUnitId, AdSize size, AdPosition position) { }
-        public void LoadAd(AdRequest request) { IsLoaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
+        public void LoadAd(AdRequest request) => OnAdLoaded?.Invoke(this, EventArgs.Empty);
         public void Show() => IsShown = true;
         public void Hide() => IsShown = false;
         public void Destroy() => IsShown = false;

@@ -32,9 +32,7 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name;
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, position, rotation);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, null, null, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
             => Clone(original, position, rotation, parent);
 
@@ -58,11 +56,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) => Host.Destroy(obj, false);
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0) Host.Destroy(obj, false);
-            else Host.DestroyLater(obj, t);
-        }
         public static void DestroyImmediate(Object obj) => Host.Destroy(obj, true);
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -72,7 +65,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
             => Host.objects.Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components).OfType<T>().Where(c => !(c as Object).destroyed).ToArray();
+                .SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -84,7 +77,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -95,7 +87,6 @@ namespace UnityEngine
             foreach (Type t in types) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
@@ -158,7 +149,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
     }
 
     public class Component : Object
@@ -168,9 +158,7 @@ namespace UnityEngine
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
         public string tag { get => owner.tag; set => owner.tag = value; }
-        public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
@@ -196,7 +184,6 @@ namespace UnityEngine
             }
         }
         internal void SetEnabledRaw(bool value) => isEnabled = value;
-        public bool isActiveAndEnabled => isEnabled && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -279,17 +266,16 @@ namespace UnityEngine
 
         public void Translate(Vector3 t, Space relativeTo = Space.Self)
             => position += relativeTo == Space.Self ? rotation * t : t;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type type) { } public RequireComponent(Type a, Type b) { } }
+    public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
     /// <summary>Copies a template tree for Instantiate: serialized fields, with references inside
     /// the tree pointed at the copies.</summary>
@@ -304,17 +290,17 @@ namespace UnityEngine
             foreach (Component c in src.components)
                 if (!(c is Transform) && !c.destroyed)
                 {
-                    var cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                    cc.gameObject = copy;
-                    copy.components.Add(cc);
-                    Host.Register(cc);
-                    map[c] = cc;
+                    var componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+                    componentCopy.gameObject = copy;
+                    copy.components.Add(componentCopy);
+                    Host.Register(componentCopy);
+                    map[c] = componentCopy;
                 }
             foreach (Transform child in src.transform.children)
             {
-                GameObject cg = CloneTree(child.gameObject, map);
-                cg.transform.parentTransform = copy.transform;
-                copy.transform.children.Add(cg.transform);
+                GameObject childCopy = CloneTree(child.gameObject, map);
+                childCopy.transform.parentTransform = copy.transform;
+                copy.transform.children.Add(childCopy.transform);
             }
             return copy;
         }
@@ -360,9 +346,9 @@ namespace UnityEngine
                     for (int i = 0; i < a.Length; i++) arr.SetValue(Copy(a.GetValue(i), map), i);
                     return arr;
                 case IList list when v.GetType().IsGenericType:
-                    var nl = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (object e in list) nl.Add(Copy(e, map));
-                    return nl;
+                    var listCopy = (IList)Activator.CreateInstance(v.GetType());
+                    foreach (object e in list) listCopy.Add(Copy(e, map));
+                    return listCopy;
             }
             Type t = v.GetType();
             if (t.IsValueType || !t.IsSerializable) return v;

@@ -1,7 +1,8 @@
 // Stand-in for Unity (UnityEngine): plain geometric 2D physics. Boxes are taken by their
 // axis-aligned bounds, circles as circles. Each step moves bodies by their velocity; Dynamic bodies
 // get gravity, stop against solid colliders and are lifted out of one they sank into. Touching
-// pairs then get the trigger and collision messages. No solver, no friction, no rotation of bodies.
+// pairs then get the trigger and collision messages. No solver and no rotation of bodies; friction
+// only slows a body that lands.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,7 +67,6 @@ namespace UnityEngine
         public RigidbodyType2D bodyType;
         public float gravityScale = 1, mass = 1;
         public bool simulated = true;
-        public Vector2 position { get => transform.position; set => transform.position = value; }
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
@@ -96,14 +96,12 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -172,9 +170,9 @@ namespace UnityEngine
             float tmin = 0, tmax = float.PositiveInfinity;
             for (int axis = 0; axis < 2; axis++)
             {
-                float oo = axis == 0 ? o.x : o.y, dd = axis == 0 ? d.x : d.y, lo = axis == 0 ? min.x : min.y, hi = axis == 0 ? max.x : max.y;
-                if (Math.Abs(dd) < 1e-8f) { if (oo < lo || oo > hi) return null; continue; }
-                float t1 = (lo - oo) / dd, t2 = (hi - oo) / dd;
+                float from = axis == 0 ? o.x : o.y, dir = axis == 0 ? d.x : d.y, lo = axis == 0 ? min.x : min.y, hi = axis == 0 ? max.x : max.y;
+                if (Math.Abs(dir) < 1e-8f) { if (from < lo || from > hi) return null; continue; }
+                float t1 = (lo - from) / dir, t2 = (hi - from) / dir;
                 if (t1 > t2) (t1, t2) = (t2, t1);
                 tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2);
                 if (tmin > tmax) return null;
@@ -348,11 +346,9 @@ namespace UnityEngine
                 Deliver(b, "OnTrigger" + phase, a);
                 return;
             }
-            Deliver(a, "OnCollision" + phase, MakeCollision(a, b));
-            Deliver(b, "OnCollision" + phase, MakeCollision(b, a));
+            Deliver(a, "OnCollision" + phase, new Collision2D { collider = b });
+            Deliver(b, "OnCollision" + phase, new Collision2D { collider = a });
         }
-
-        static Collision2D MakeCollision(Collider2D self, Collider2D other) => new Collision2D { collider = other };
 
         static void Deliver(Collider2D to, string message, object arg)
         {

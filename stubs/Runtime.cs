@@ -109,11 +109,8 @@ namespace UnityEngine
     }
     public class MeshRenderer : Renderer { }
 
-    public enum SpriteDrawMode { Simple, Sliced, Tiled }
-
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = Vector2.one;
     }
@@ -135,7 +132,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        [NonSerialized] internal static Camera mainCamera;
+        internal static Camera mainCamera;
         public float orthographicSize = 5;
         public float aspect = 16f / 9f;
         public static Camera main
