@@ -37,7 +37,7 @@ public static class Program
                     break;
                 case "click":
                     string target = words[++i], method = words[++i];
-                    object arg = i + 1 < words.Length && int.TryParse(words[i + 1], out int n) ? (object)n : null;
+                    object arg = i + 1 < words.Length && int.TryParse(words[i + 1], out int n) ? n : null;
                     if (arg != null) i++;
                     Click(target, method, arg);
                     Host.Frames(1);
@@ -77,22 +77,22 @@ public static class Program
 
     static void Print(string word)
     {
-        PlayerManager players = PlayerManager.instance;
+        PlayerManager player = PlayerManager.instance;
         GameLevelManager level = GameLevelManager.instance;
-        string position = players == null ? "-" : players.tfPlayer.position.ToString();
-        string hp = players == null ? "-" : Text("DisplayPropertyPlayer", "HP");
+        string position = player == null ? "-" : player.tfPlayer.position.ToString();
+        string hp = player == null ? "-" : HudValue("DisplayPropertyPlayer", "HP");
         Console.WriteLine($"{word,-6} status={GameManager.gameStatus} hero={position} hp={hp} gold={GameManager.instance.GetGold()} " +
-            $"points={Text("DisplayPropertyPlayer", "Point")} lives={(level == null ? 0 : level.lifePlayerCurrent)}");
+            $"points={HudValue("DisplayPropertyPlayer", "Point")} lives={(level == null ? 0 : level.lifePlayerCurrent)}");
     }
 
     /// <summary>What a HUD element shows: a Text's text or an Image's fill.</summary>
-    static string Text(string panel, string child)
+    static string HudValue(string panel, string child)
     {
-        var owner = GameObject.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == child && t.parent != null && t.parent.name == panel);
-        if (owner == null) return "-";
-        var text = owner.GetComponent<UnityEngine.UI.Text>();
+        var element = GameObject.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == child && t.parent != null && t.parent.name == panel);
+        if (element == null) return "-";
+        var text = element.GetComponent<UnityEngine.UI.Text>();
         if (text != null) return text.text;
-        return owner.GetComponent<UnityEngine.UI.Image>().fillAmount.ToString("0.00");
+        return element.GetComponent<UnityEngine.UI.Image>().fillAmount.ToString("0.00");
     }
 }
 

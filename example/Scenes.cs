@@ -105,8 +105,8 @@ public static class Scenes
         camera.tag = "MainCamera";
         Add<Camera>(camera);
         Add<CameraManager>(camera)
-            .Set("tfLimitOn", Make("LimitOn", camera.transform.parent, 60, 12).transform)
-            .Set("tfLimitBelow", Make("LimitBelow", camera.transform.parent, -5, -2).transform);
+            .Set("tfLimitOn", Make("LimitOn", null, 60, 12).transform)
+            .Set("tfLimitBelow", Make("LimitBelow", null, -5, -2).transform);
 
         Box(Make("Floor", null, 25, -0.5f, Floor), 80, 1);
         Box(Make("Wall", null, 40, 3, Floor), 1, 6);
