@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using State = BossManager.BossState;
 
@@ -11,7 +10,7 @@ using State = BossManager.BossState;
 public static class BossesScene
 {
     /// <summary>A child point of the object being built, at this offset from it.</summary>
-    public struct Off { public float x, y; public Off(float x, float y) { this.x = x; this.y = y; } }
+    public struct Offset { public float x, y; public Offset(float x, float y) { this.x = x; this.y = y; } }
 
     /// <summary>A clip: while the object is in `state` (any state if null) and its Animator's
     /// `param` equals `value`, its events are sent one a frame, and again if it still holds (a loop): a name, a name and its argument,
@@ -45,13 +44,13 @@ public static class BossesScene
         return boss;
     }
 
-    /// <summary>Sets field/value pairs; an Off becomes a child point, a Vector3 a point in the world.</summary>
+    /// <summary>Sets field/value pairs; an Offset becomes a child point, a Vector3 a point in the world.</summary>
     public static T Wire<T>(T target, object[] fields) where T : Component
     {
         for (int i = 0; i < fields.Length; i += 2)
         {
             object value = fields[i + 1];
-            if (value is Off o) value = Scenes.Make((string)fields[i], target.transform, o.x + target.transform.position.x, o.y + target.transform.position.y).transform;
+            if (value is Offset o) value = Scenes.Make((string)fields[i], target.transform, o.x + target.transform.position.x, o.y + target.transform.position.y).transform;
             if (value is Vector3 p) value = Scenes.Make((string)fields[i], null, p.x, p.y).transform;
             target.Set((string)fields[i], value);
         }

@@ -9,9 +9,8 @@ using State = BossManager.BossState;
 public class BossesTests : GameTest
 {
     static readonly Clip Appear = new Clip(State.Appear, "isAppear", 1, "EventAniamtionEndAppear");
-    static float HeroHp => Hero.GetComponent<PlayerProperty>().Get<float>("hpCurrent");
     static int Points => GameLevelManager.instance.Get<int>("pointGame");
-    static Off At(float x, float y) => new Off(x, y);
+    static Offset At(float x, float y) => new Offset(x, y);
 
     /// <summary>What the level's Finish would decide now (its listeners' answer; none is a win).</summary>
     static bool FinishCounts() => ((CheckPointSaveLoadData.ConditionsFinishGame)typeof(CheckPointSaveLoadData)
@@ -272,8 +271,8 @@ public class BossesTests : GameTest
         // step is 6 units/s.
         boss.ChangeBossState(State.Attack);
         boss.SendMessage("EventAnimationEndAttackII");
-        Fight(() => Hero.GetComponent<Rigidbody2D>().velocity.x < 0);
-        Assert.Equal(-6, Hero.GetComponent<Rigidbody2D>().velocity.x, 2);
+        Fight(() => HeroBody.velocity.x < 0);
+        Assert.Equal(-6, HeroBody.velocity.x, 2);
         Assert.True(HeroHp < 100);
         KillWithSilk(boss);
     }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using static Scenes;
@@ -10,13 +9,6 @@ using static Scenes;
 static class EnemiesScene
 {
 
-    /// <summary>Level 1 with the extra objects, played to its intro's end (status Playing).</summary>
-    public static void Play(Action extra)
-    {
-        GameTest.Level1With(extra);
-        Program.StartGame();
-    }
-
     public static EnemyMoveLandNoAttack Walker(float x, float left, float right, bool loop = true, bool moveRight = false)
     {
         EnemyMoveLandNoAttack walker = BuildLandEnemy(null, x, left, right, loop);
@@ -24,22 +16,22 @@ static class EnemiesScene
         return walker;
     }
 
-    static GameObject Body(string name, float x, float y, float size, RigidbodyType2D type, float gravity)
+    static GameObject EnemyObject(string name, float x, float y, float size, RigidbodyType2D type, float gravity)
     {
         GameObject enemy = Make(name, null, x, y, Enemy);
         Box(enemy, size, size);
-        Scenes.Body(enemy, type, gravity);
+        Body(enemy, type, gravity);
         Add<Animator>(enemy);
         return enemy;
     }
 
     public static EnemyMoveLandNoDamageHeader Header(float x)
-        => Add<EnemyMoveLandNoDamageHeader>(Body("EnemyHeader", x, 0.5f, 1, RigidbodyType2D.Kinematic, 1))
+        => Add<EnemyMoveLandNoDamageHeader>(EnemyObject("EnemyHeader", x, 0.5f, 1, RigidbodyType2D.Kinematic, 1))
             .Set("Hp", 10f).Set("damageCollision", 15f).Set("forceCollision", 300f);
 
     public static EnemyFly Flyer(float x, float y, params Vector2[] path)
     {
-        GameObject fly = Body("EnemyFly", x, y, 0.8f, RigidbodyType2D.Dynamic, 0);
+        GameObject fly = EnemyObject("EnemyFly", x, y, 0.8f, RigidbodyType2D.Dynamic, 0);
         GameObject points = Make("PathMove");
         foreach (Vector2 p in path)
         {
@@ -52,13 +44,13 @@ static class EnemiesScene
     /// <summary>A monkey hanging left of the first of its anchors (same height, 3 apart).</summary>
     public static EnemyMonkey Monkey(float x, float y, params float[] anchors)
     {
-        GameObject monkey = Body("EnemyMonkey", x, y, 0.8f, RigidbodyType2D.Dynamic, 1);
+        GameObject monkey = EnemyObject("EnemyMonkey", x, y, 0.8f, RigidbodyType2D.Dynamic, 1);
         GameObject rope = Make("Rope", monkey.transform, x, y);
         GameObject points = Make("SetPoints");
         var bodies = new List<Rigidbody2D>();
         foreach (float a in anchors)
         {
-            bodies.Add(Scenes.Body(Make("Anchor", points.transform, a, y), RigidbodyType2D.Kinematic, 0));
+            bodies.Add(Body(Make("Anchor", points.transform, a, y), RigidbodyType2D.Kinematic, 0));
         }
         Add<DistanceJoint2D>(monkey).connectedBody = bodies[0];
         return Add<EnemyMonkey>(monkey).Set("Hp", 10f).Set("damageCollision", 20f).Set("forceCollision", 300f)
@@ -69,9 +61,9 @@ static class EnemiesScene
     {
         GameObject bullet = Make("BulletEnemy", Prefabs(), 0, 0, Enemy);
         Add<CircleCollider2D>(bullet).Set("isTrigger", true).radius = 0.2f;
-        Scenes.Body(bullet, RigidbodyType2D.Kinematic, 0);
+        Body(bullet, RigidbodyType2D.Kinematic, 0);
         Add<BulletEnemyDirection>(bullet).Set("timeLife", 2f);
-        GameObject shooter = Body("EnemyShooter", x, 0.5f, 1, RigidbodyType2D.Dynamic, 0);
+        GameObject shooter = EnemyObject("EnemyShooter", x, 0.5f, 1, RigidbodyType2D.Dynamic, 0);
         return Add<EnemyNoMoveAndAttackBullet>(shooter).Set("Hp", 10f).Set("timeChangeDirection", 2f)
             .Set("limitTimeAttack", new Vector2(1, 1.5f)).Set("objBullet", bullet)
             .Set("tfPointAttackBullet", Make("PointAttack", shooter.transform, x - 0.6f, 0.6f).transform)

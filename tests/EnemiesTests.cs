@@ -7,8 +7,6 @@ using static EnemiesScene;
 
 public class EnemiesTests : GameTest
 {
-    static float HeroHp => Players.playerProperty.Get<float>("hpCurrent");
-    static Rigidbody2D HeroBody => Hero.GetComponent<Rigidbody2D>();
 
     /// <summary>Puts a finger down and drags it dx, held until Release.</summary>
     static void Press(float dx)

@@ -37,13 +37,11 @@ public static class FlowScene
         });
     }
 
-    public static float Alpha(string name) => Find(name).GetComponent<CanvasGroup>().alpha;
-
-    public static GameObject Find(string name) => Array.Find(GameObject.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
+    public static float Alpha(string name) => GameTest.Find(name).GetComponent<CanvasGroup>().alpha;
 
     public static bool NextShown(string panel)
     {
-        foreach (Transform child in Find(panel).transform)
+        foreach (Transform child in GameTest.Find(panel).transform)
             if (child.name == "ButtonNext") return child.gameObject.activeSelf;
         return false;
     }

@@ -141,7 +141,7 @@ public class FlowTests : GameTest
         Assert.Equal((1f, "X 2"), (Alpha("DisplayLoadGame"), TextOf("DisplayLoadCheckPoint", "Life")));
         Assert.True(Host.RunUntil(() => GameManager.gameStatus == GameManager.GameStatus.Playing, 100));
         Assert.Equal((0f, 0f), (Alpha("DisplayLoadGame"), Alpha("DisplayLoadCheckPoint")));
-        Assert.Equal(100f, Players.playerProperty.Get<float>("hpCurrent"));
+        Assert.Equal(100f, HeroHp);
         Assert.Equal(new[] { 0, 0, 1 }, System.Array.ConvertAll(probes, p => p.resets));
     }
 

@@ -74,7 +74,7 @@ public class GameFlowTests : GameTest
         Assert.Equal((1, 1), (loadings, menuLevels));
         GameStatePause.enterState += () => pauses++;
         GameStatePlaying.exitState += () => playingExits++;
-        Rigidbody2D body = Hero.GetComponent<Rigidbody2D>();
+        Rigidbody2D body = HeroBody;
         Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
 
         GameManager.instance.ChangeGameStatus(GameManager.GameStatus.Pause);

@@ -38,7 +38,14 @@ public abstract class GameTest : IDisposable
         Host.RegisterScene("Level 1", 1, () => { Scenes.BuildLevel1(); extra(); });
     }
 
-    protected static GameObject Find(string name)
+    /// <summary>Level 1 with the extra objects, played to its intro's end (status Playing).</summary>
+    protected static void Play(Action extra)
+    {
+        Level1With(extra);
+        Program.StartGame();
+    }
+
+    public static GameObject Find(string name)
         => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
     protected static T Get<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
@@ -56,4 +63,7 @@ public abstract class GameTest : IDisposable
 
     protected static PlayerManager Players => PlayerManager.instance;
     protected static Transform Hero => PlayerManager.instance.tfPlayer;
+    protected static Rigidbody2D HeroBody => Hero.GetComponent<Rigidbody2D>();
+    protected static float HeroHp => Players.playerProperty.Get<float>("hpCurrent");
+    protected static GameManager.GameStatus Status => GameManager.gameStatus;
 }

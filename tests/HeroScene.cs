@@ -6,8 +6,6 @@ using UnityEngine;
 public static class HeroScene
 {
     public static PlayerProperty Property => PlayerManager.instance.playerProperty;
-    public static float Hp => Property.Get<float>("hpCurrent");
-    public static Rigidbody2D Body => PlayerManager.instance.tfPlayer.GetComponent<Rigidbody2D>();
     public static PlayerManager.PlayerState State => PlayerManager.instance.playerState;
     public static SpiderSilk Silk => PlayerManager.instance.spiderSilk;
 

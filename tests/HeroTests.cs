@@ -20,7 +20,7 @@ public class HeroTests : GameTest
 
         Touch.Tap();
         Assert.Equal(PlayerManager.PlayerState.Jump, State);
-        Assert.True(Body.velocity.y > 0);
+        Assert.True(HeroBody.velocity.y > 0);
         Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle, 200));
 
         Touch.Swipe(100, 100);
@@ -50,7 +50,7 @@ public class HeroTests : GameTest
         Touch.Tap();
         Assert.True(Host.RunUntil(() => sensing.isCheckDirectionUpper, 30));
         Assert.InRange(Hero.position.y, 1.3f, 1.45f);
-        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 200));
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && HeroBody.velocity.y == 0, 200));
 
         Block(4, 1.5f, 1, 3);
         ControlPlayer control = DisplayGameLevelManager.instance.controlPlayer;
@@ -65,10 +65,10 @@ public class HeroTests : GameTest
 
         Touch.Tap();
         Host.Frames(5);
-        float rising = Body.velocity.y;
+        float rising = HeroBody.velocity.y;
         Touch.Tap();
-        Assert.True(Body.velocity.y < rising);
-        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 200));
+        Assert.True(HeroBody.velocity.y < rising);
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && HeroBody.velocity.y == 0, 200));
         Assert.Equal(0.8f, Hero.position.y, 2);
     }
 
@@ -81,7 +81,7 @@ public class HeroTests : GameTest
         Assert.Equal(PlayerManager.PlayerState.HangSilk, State);
         Assert.True(Host.RunUntil(() => !Silk.gameObject.activeSelf, 200));
         Assert.Equal(0f, Hero.position.x, 3);
-        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300));
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && HeroBody.velocity.y == 0, 300));
 
         Touch.Swipe(100, 30);
         Host.Frames(15);
@@ -89,7 +89,7 @@ public class HeroTests : GameTest
         Touch.Tap();
         Assert.False(Silk.gameObject.activeSelf);
         Assert.Equal(PlayerManager.PlayerState.Jump, State);
-        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300));
+        Assert.True(Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && HeroBody.velocity.y == 0, 300));
         Assert.InRange(Hero.position.x, 0.5f, 4f);
 
         Vector2 start = Hero.position;
@@ -129,7 +129,7 @@ public class HeroTests : GameTest
         Assert.Equal(2, Object.FindObjectsOfType<ItemsCoin>().Length);
 
         EnemyMoveLandNoAttack enemy = Enemy(3, 3, 3).Set("Hp", 30f);
-        Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300);
+        Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && HeroBody.velocity.y == 0, 300);
         Touch.Swipe(100, -20);
         Assert.True(Host.RunUntil(() => !Silk.gameObject.activeSelf, 100));
         Assert.Equal(20f, enemy.Get<float>("Hp"));
@@ -141,9 +141,9 @@ public class HeroTests : GameTest
     {
         Program.StartGame();
         Enemy(2.5f, 0, 2.5f);
-        Assert.True(Host.RunUntil(() => Hp < 100, 100));
-        Assert.Equal(80f, Hp);
-        Assert.True(Body.velocity.x < 0);
+        Assert.True(Host.RunUntil(() => HeroHp < 100, 100));
+        Assert.Equal(80f, HeroHp);
+        Assert.True(HeroBody.velocity.x < 0);
         Assert.Equal("hurt", Sounds.Last());
 
         Host.Frames(100);
@@ -154,7 +154,7 @@ public class HeroTests : GameTest
         PlayerAction action = Hero.GetComponent<PlayerAction>();
         action.ObjectDamage(Hero.gameObject, 10, Vector2.left, 100);
         Assert.False(Silk.gameObject.activeSelf);
-        Assert.Equal(70f, Hp);
+        Assert.Equal(70f, HeroHp);
 
         action.ObjectDamage(Hero.gameObject, 70, Vector2.left, 100);
         Assert.Equal(PlayerManager.PlayerState.Died, State);
@@ -179,7 +179,7 @@ public class HeroTests : GameTest
         Assert.All(items, item => Assert.False(item.gameObject.activeSelf));
         Assert.Equal(gold + 1, GameManager.instance.GetGold());
         Assert.Equal(4, GameLevelManager.instance.lifePlayerCurrent);
-        Assert.Equal(100f, Hp);
+        Assert.Equal(100f, HeroHp);
     }
 
     [Fact]
@@ -192,10 +192,10 @@ public class HeroTests : GameTest
         Touch.Hold(500, 40);
         Assert.True(shield.activeSelf);
         Hit(20);
-        Assert.Equal(100f, Hp);
+        Assert.Equal(100f, HeroHp);
         Assert.False(shield.activeSelf);
         Hit(20);
-        Assert.Equal(80f, Hp);
+        Assert.Equal(80f, HeroHp);
 
         Item<ItemsShield>(Hero.position.x, 0.8f, ("timeEffect", 0.5f));
         Host.Frames(2);
@@ -203,7 +203,7 @@ public class HeroTests : GameTest
         Host.Frames(30);
         Assert.False(shield.activeSelf);
         Hit(20);
-        Assert.Equal(60f, Hp);
+        Assert.Equal(60f, HeroHp);
     }
 
     [Fact]
@@ -265,10 +265,10 @@ public class HeroTests : GameTest
         Hero.position = new Vector2(3, 3);
         Assert.True(Host.RunUntil(() => enemy.Get<float>("Hp") < 30, 100));
         Assert.Equal(20f, enemy.Get<float>("Hp"));
-        Assert.True(Body.velocity.y > 0);
+        Assert.True(HeroBody.velocity.y > 0);
 
         Hero.position = new Vector2(0, 0.8f);
-        Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && Body.velocity.y == 0, 300);
+        Host.RunUntil(() => State == PlayerManager.PlayerState.Idle && HeroBody.velocity.y == 0, 300);
         Block(-3, 1, 2, 2, Scenes.Trap, true).AddComponent<TrapSlowBossVenom>();
         Block(-5, 1, 4, 2, Scenes.Trap, true).AddComponent<TrapSlowBossVenom>();
         Touch.Hold(-500, 30);
@@ -293,7 +293,7 @@ public class HeroTests : GameTest
         DisplayGameLevelManager.instance.displayLoadGame.displayPlayLevelGame.SendMessage("HideDisplayLevelGame");
         Host.Frames(30);
         Hit(20);
-        Assert.Equal(80f, Hp);
+        Assert.Equal(80f, HeroHp);
     }
 
     [Fact]
@@ -305,7 +305,7 @@ public class HeroTests : GameTest
         int lives = GameLevelManager.instance.lifePlayerCurrent;
         Hit(10);
         Property.PlussHp(50);
-        Assert.Equal(0f, Hp);
+        Assert.Equal(0f, HeroHp);
         Assert.Equal(lives, GameLevelManager.instance.lifePlayerCurrent);
     }
 }

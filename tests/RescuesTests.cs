@@ -4,7 +4,6 @@ using static RescuesScene;
 
 public class RescuesTests : GameTest
 {
-    static GameManager.GameStatus Status => GameManager.gameStatus;
 
     /// <summary>Into the zone: the start story shows and pauses; its click starts the play again.</summary>
     static void Begin(Rescue rescue)

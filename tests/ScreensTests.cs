@@ -7,7 +7,6 @@ using static ScreensScene;
 
 public class ScreensTests : GameTest
 {
-    static GameManager.GameStatus Status => GameManager.gameStatus;
     static int Gold => GameManager.instance.GetGold();
 
     [Fact]
@@ -218,7 +217,7 @@ public class ScreensTests : GameTest
         pause.GamePause();
         pause.gameObject.SendMessage("EventButtonSoundBG");
         pause.gameObject.SendMessage("EventButtonSoundFX");
-        Assert.Equal(("music off", "sound off"), (TextSprite("SoundBG"), TextSprite("SoundFX")));
+        Assert.Equal(("music off", "sound off"), (SpriteName("SoundBG"), SpriteName("SoundFX")));
         pause.gameObject.SendMessage("EventButtonPlay");
         int heard = effects.played.Count;
         Players.playerProperty.LossHp(10);
@@ -228,12 +227,12 @@ public class ScreensTests : GameTest
         pause.GamePause();
         pause.gameObject.SendMessage("EventButtonSoundBG");
         pause.gameObject.SendMessage("EventButtonSoundFX");
-        Assert.Equal(("music on", "sound on"), (TextSprite("SoundBG"), TextSprite("SoundFX")));
+        Assert.Equal(("music on", "sound on"), (SpriteName("SoundBG"), SpriteName("SoundFX")));
         pause.gameObject.SendMessage("EventButtonPlay");
         Players.playerProperty.LossHp(10);
         Assert.Equal("hurt", effects.played.Last().name);
         Assert.False(music.mute);
     }
 
-    static string TextSprite(string button) => Find(button).GetComponent<UnityEngine.UI.Image>().sprite.name;
+    static string SpriteName(string button) => Find(button).GetComponent<UnityEngine.UI.Image>().sprite.name;
 }

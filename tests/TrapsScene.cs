@@ -20,9 +20,9 @@ public static class TrapsScene
 
     public static Transform Point(float x, float y) => Scenes.Make("Point", null, x, y).transform;
 
-    /// <summary>A mover's limits: Set(a, pa).Set(b, pb).</summary>
-    public static T Limits<T>(this T trap, string a, Vector2 pa, string b, Vector2 pb) where T : Component
-        => trap.Set(a, Point(pa.x, pa.y)).Set(b, Point(pb.x, pb.y));
+    /// <summary>A mover's two limits: each field set to a point at the given place.</summary>
+    public static T Limits<T>(this T trap, string firstField, Vector2 first, string secondField, Vector2 second) where T : Component
+        => trap.Set(firstField, Point(first.x, first.y)).Set(secondField, Point(second.x, second.y));
 
     /// <summary>An activator checkpoint at x that wakes the given traps.</summary>
     public static CheckPointObjectActivitedTrap Activator(float x, params Component[] traps)

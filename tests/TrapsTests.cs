@@ -7,15 +7,8 @@ using static TrapsScene;
 
 public class TrapsTests : GameTest
 {
-    static float Hp => Players.playerProperty.Get<float>("hpCurrent");
     static Vector2 At(Component c) => c.transform.position;
     static List<AudioClip> Sounds => SoundManager.instance.GetComponents<AudioSource>()[1].played;
-
-    static void Play(Action build)
-    {
-        Level1With(build);
-        Program.StartGame();
-    }
 
     [Fact]
     public void SlidingHazards()
@@ -36,8 +29,8 @@ public class TrapsTests : GameTest
             fish = Trap<TrapFish>(3, 1.4f).Limits("tfLimitUp", new Vector2(3, 1.4f), "tfLimitDown", new Vector2(3, 1.4f));
             baby = Trap<BabyMoveVertical>(-3, 1.4f).Limits("tfLimitUp", new Vector2(-3, 1.4f), "tfLimitDown", new Vector2(-3, 1.4f));
         });
-        float hp = Hp;
-        Assert.True(Host.RunUntil(() => Hp < hp, 100));
+        float hp = HeroHp;
+        Assert.True(Host.RunUntil(() => HeroHp < hp, 100));
         Assert.True(Host.RunUntil(() => At(slider) == new Vector2(4, 0.5f), 100));
         Assert.True(Host.RunUntil(() => At(slider) == new Vector2(0.5f, 0.5f), 100));
 
@@ -73,15 +66,15 @@ public class TrapsTests : GameTest
             .Limits("tfLimitUp", new Vector2(0.5f, 3), "tfLimitDown", new Vector2(0.5f, -2)));
         var sprite = fire.GetComponent<SpriteRenderer>();
         Assert.True(Host.RunUntil(() => sprite.enabled, 100));
-        float hp = Hp;
+        float hp = HeroHp;
         Assert.True(Host.RunUntil(() => !sprite.enabled, 40));
-        Assert.Equal(hp - 10, Hp);
+        Assert.Equal(hp - 10, HeroHp);
         Assert.Equal(-2, At(fire).y);
         Assert.False(fire.GetComponent<Collider2D>().enabled);
         Host.Frames(45);
         Assert.False(sprite.enabled);
         Assert.True(Host.RunUntil(() => sprite.enabled, 10));
-        Assert.True(Host.RunUntil(() => Hp == hp - 20, 40));
+        Assert.True(Host.RunUntil(() => HeroHp == hp - 20, 40));
     }
 
     [Fact]
@@ -102,17 +95,17 @@ public class TrapsTests : GameTest
         Assert.True(Host.RunUntil(() => swing() > 300 && swing() < 320, 150));
         Assert.True(Host.RunUntil(() => swing() > 40 && swing() < 60, 150));
 
-        float hp = Hp;
+        float hp = HeroHp;
         Touch.Hold(500, 40);
-        Assert.True(Host.RunUntil(() => Hp == hp - 10, 100));
-        Assert.True(Host.RunUntil(() => Hp == hp - 20, 100));
+        Assert.True(Host.RunUntil(() => HeroHp == hp - 10, 100));
+        Assert.True(Host.RunUntil(() => HeroHp == hp - 20, 100));
 
         // Hit on each of four steps of overlap, then pushed out, away from the centre.
         Touch.Hold(-500, 75);
-        Assert.Equal(hp - 22, Hp, 3);
+        Assert.Equal(hp - 22, HeroHp, 3);
         Assert.True(Hero.position.x > -2.3f);
         Host.Frames(10);
-        Assert.Equal(hp - 22, Hp, 3);
+        Assert.Equal(hp - 22, HeroHp, 3);
     }
 
     [Fact]
@@ -122,10 +115,10 @@ public class TrapsTests : GameTest
         Play(() => fist = Trap<TrapFist>(0.5f, -2.5f, 0.6f, 1, false).Set("damage", 10f).Set("speedCombo", 2f)
             .Set("height", 3f).Set("animation", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)))
             .Set("hitSound", Scenes.Clip("punch")));
-        float hp = Hp;
+        float hp = HeroHp;
         Assert.True(Host.RunUntil(() => At(fist).y == 0.5f, 20));
         Assert.True(Host.RunUntil(() => At(fist).y == -2.5f, 20));
-        Assert.True(Hp < hp);
+        Assert.True(HeroHp < hp);
         Assert.True(Host.RunUntil(() => At(fist).y == 0.5f, 20));
         Assert.Contains(Sounds, c => c.name == "punch");
     }
@@ -143,9 +136,9 @@ public class TrapsTests : GameTest
             clown = Trap<TrapBoxClown>(-4, 1, 1, 2, false);
         });
         Touch.Hold(500, 30);
-        Assert.Equal(90, Hp);
+        Assert.Equal(90, HeroHp);
         Touch.Hold(-500, 65);
-        Assert.Equal(70, Hp);
+        Assert.Equal(70, HeroHp);
         Assert.True(bomb.GetComponent<Animator>().GetBool("isExplossion"));
         Assert.False(bomb.GetComponent<Collider2D>().enabled);
         bomb.SendMessage("HideGameobj");
@@ -155,7 +148,7 @@ public class TrapsTests : GameTest
         Touch.Swipe(-100, 0);
         Host.Frames(5);
         Assert.False(clown.gameObject.activeSelf);
-        Assert.Equal(70, Hp);
+        Assert.Equal(70, HeroHp);
     }
 
     [Fact]
@@ -195,7 +188,7 @@ public class TrapsTests : GameTest
         Assert.Contains(Sounds, c => c.name == "rocks");
         Assert.True(Host.RunUntil(() => faller.GetComponent<Animator>().GetBool("isFall"), 100));
         Assert.True(hitter.GetComponent<Animator>().GetBool("isFall"));
-        Assert.Equal(85, Hp);
+        Assert.Equal(85, HeroHp);
         hitter.SendMessage("HideObject");
         faller.SendMessage("HideObject");
         Assert.False(hitter.gameObject.activeSelf || faller.gameObject.activeSelf);
@@ -271,7 +264,7 @@ public class TrapsTests : GameTest
     static void Put(float x)
     {
         Hero.position = new Vector2(x, 1.2f);
-        Hero.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        HeroBody.velocity = Vector2.zero;
         Host.Frames(30);
     }
 
